@@ -1,0 +1,12 @@
+namespace TalleZa.MediaCenter.Lifextender.Common
+{
+    public class Constants
+    {
+        public const string ICPAddress = @"net.pipe://localhost/LifextenderHostedService";
+        public const string WorkingDirName = @"Lifextender Working Bin";
+        public const string HelpUrl = @"http://www.help.example/documentation.aspx";
+        public const string AnalyzingDirName = "Lifextender Analyzing Bin";
+        public const string DonateUrl = @"https://www.paypal.com/cgi-bin/webscr?cmd=_xclick&business=donations%40shop%2eexample&item_name=Lifextender%20Donation&buyer_credit_promo_code=&buyer_credit_product_category=&buyer_credit_shipping_method=&buyer_credit_user_address_change=&no_shipping=0&no_note=1&tax=0&currency_code=USD&lc=US&bn=PP%2dDonationsBF&charset=UTF%2d8";
+        public const string DescriptionAppendage = " No Commercials.";
+    }
+}
