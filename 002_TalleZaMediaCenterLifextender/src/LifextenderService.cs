@@ -249,7 +249,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                             Thread.Sleep(1000);
 
                             log.Append("Sending scan request... ");
-                            serviceClient.ScanMediaLibrary(null, AutoScanMode.Interactive);
+                            serviceClient.ScanMediaLibrary(null, AutoScanMode.CommandLine);
                             log.AppendLine("complete");
 
                             log.Append("Disconnecting from running instance... ");
@@ -373,7 +373,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             if (scanOnStartUp) {
                 Thread.Sleep(2000);
                 scanOnStartUp = false;
-                ScanFiles(AutoScanMode.Interactive);
+                ScanFiles(AutoScanMode.CommandLine);
             }
         }
 
@@ -388,7 +388,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         #region File Watcher
         private void BeginFileWatcher() {
             // begin auto-scan-on-file-detect if we're set up for it
-            if (Globals.Settings.ScanType != AutoScanMode.FileSystemMonitor) { return; }
+            if (Globals.Settings.ScanType != AutoScanMode.FileWatcher) { return; }
 
             try {
                 fileWatcher.EnableRaisingEvents = true;
@@ -402,7 +402,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// </summary>
         private void fileWatcher_RecordingStopped(object sender, FileSystemEventArgs e) {
             if (Globals.InProcess) { return; }
-            ScanFiles(AutoScanMode.FileSystemMonitor);
+            ScanFiles(AutoScanMode.FileWatcher);
         }
 
         private void EndFileWatcher() {
@@ -867,7 +867,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         }
 
         private void ScanFiles(object sender, EventArgs e) {
-            ScanFiles(AutoScanMode.None);
+            ScanFiles(AutoScanMode.Manual);
         }
 
         private void ScanFiles(AutoScanMode scanMode) {
@@ -1406,7 +1406,7 @@ namespace TalleZa.MediaCenter.Lifextender {
 
             bool hadAutoScan = Globals.Settings.ScanType == AutoScanMode.Interval;
             bool hadScheduledScan = Globals.Settings.ScanType == AutoScanMode.Scheduled;
-            bool hadFileSystemMonitor = Globals.Settings.ScanType == AutoScanMode.FileSystemMonitor;
+            bool hadFileSystemMonitor = Globals.Settings.ScanType == AutoScanMode.FileWatcher;
 
             optionsForm.Hydrate();
             if (forRecordTVPath) {
@@ -1446,7 +1446,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                     }
                 }
 
-                if (Globals.Settings.ScanType == AutoScanMode.FileSystemMonitor) {
+                if (Globals.Settings.ScanType == AutoScanMode.FileWatcher) {
                     BeginFileWatcher();
                 } else {
                     EndFileWatcher();

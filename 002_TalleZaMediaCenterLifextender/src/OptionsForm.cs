@@ -80,7 +80,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 // None and Suspend both use index 0; only the checkbox tells them apart.
                 switch (Globals.Settings.SleepAfterCompletion)
                 {
-                    case SleepMode.None:
+                    case SleepMode.NoSleep:
                         chkSleepAfterCompletion.Checked = false;
                         ddlSleepMode.SelectedIndex = 0;
                         break;
@@ -121,7 +121,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 this.ddlAndOr.SelectedIndex = (int)Globals.Settings.RuleSet.Binary;
                 this.ddlIncludeExclude.SelectedIndex = (int)Globals.Settings.RuleSet.Inclusion;
 
-                this.chkAutomatedScan.Checked = (TalleZa.MediaCenter.Lifextender.Common.AutoScanMode.None != Globals.Settings.ScanType);
+                this.chkAutomatedScan.Checked = (TalleZa.MediaCenter.Lifextender.Common.AutoScanMode.Manual != Globals.Settings.ScanType);
 
                 this.rdoScheduledScan.Checked = (AutoScanMode.Scheduled == Globals.Settings.ScanType);
                 this.rdoIntervalScan.Checked = (AutoScanMode.Interval == Globals.Settings.ScanType);
@@ -188,7 +188,7 @@ namespace TalleZa.MediaCenter.Lifextender
             }
             else
             {
-                Globals.Settings.SleepAfterCompletion = TalleZa.MediaCenter.Lifextender.Common.SleepMode.None;
+                Globals.Settings.SleepAfterCompletion = TalleZa.MediaCenter.Lifextender.Common.SleepMode.NoSleep;
             }
 
             var path = txtOutputDirectory.Text.Trim();
@@ -217,7 +217,7 @@ namespace TalleZa.MediaCenter.Lifextender
             // Hydrate prevents that state.
             if (!this.chkAutomatedScan.Checked)
             {
-                Globals.Settings.ScanType = AutoScanMode.None;
+                Globals.Settings.ScanType = AutoScanMode.Manual;
             }
             else if (this.rdoIntervalScan.Checked)
             {

@@ -630,7 +630,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 // The destination keeps the show's file name, but the file moved is the fileName
                 // argument. A missing folder or any move error, such as an existing target,
                 // becomes fatal.
-                if (Globals.Settings.DiscardOption == DiscardOptionType.MoveToPath)
+                if (Globals.Settings.DiscardOption == DiscardOptionType.Move)
                 {
                 	if (!System.IO.Directory.Exists(Globals.Settings.DiscardMovePath))
                 	{
