@@ -249,7 +249,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                             Thread.Sleep(1000);
 
                             log.Append("Sending scan request... ");
-                            serviceClient.ScanMediaLibrary(null, AutoScanMode.CommandLine);
+                            serviceClient.ScanMediaLibrary(AutoScanMode.CommandLine);
                             log.AppendLine("complete");
 
                             log.Append("Disconnecting from running instance... ");
@@ -1494,7 +1494,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                     string downloadUrl = null;
                     TalleZa.AutoUpdate.TalleZa.Net.AutoUpdateResponse response = Utility.CheckForUpdate(out aum, out downloadUrl);
 
-                    if (response.UpdateStatus == TalleZa.AutoUpdate.TalleZa.Net.AutoUpdateStatus.Available) {
+                    if (response.UpdateStatus == TalleZa.AutoUpdate.TalleZa.Net.AutoUpdateStatus.NewVersionFound) {
                         service.RefreshCallbackList();
                         if (service.CallbackList.Count == 0) {
                             // callbacks not connected yet - wait until they connect to send notification

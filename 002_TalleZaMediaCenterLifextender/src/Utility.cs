@@ -87,7 +87,7 @@ namespace TalleZa.MediaCenter.Lifextender
 	        AutoUpdateResponse response = CheckForUpdate(out manager, out curVersion);
 
 	        // Every other status, Error included, falls to the else-if branch below.
-	        if (response.UpdateStatus == AutoUpdateStatus.UpdateAvailable)
+	        if (response.UpdateStatus == AutoUpdateStatus.NewVersionFound)
 	        {
 	            if (response.AllowUserToUpdate)
 	            {
