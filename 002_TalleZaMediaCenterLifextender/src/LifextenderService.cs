@@ -650,8 +650,12 @@ namespace TalleZa.MediaCenter.Lifextender {
                 Thread.Sleep(5000);
                 if (notifyIcon != null) {
                     try {
-                        notifyIcon.Visible = false;
-                        notifyIcon.Visible = true;
+                        // The icon's window belongs to the UI thread; hidden and shown from this
+                        // thread, it is lost from the tray under Mono.
+                        progressForm.Invoke(new MethodInvoker(delegate {
+                            notifyIcon.Visible = false;
+                            notifyIcon.Visible = true;
+                        }));
                     } catch (Exception) { }
                 }
             });
