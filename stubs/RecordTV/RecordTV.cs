@@ -20,10 +20,13 @@ namespace StandIn
                 Console.Error.WriteLine("usage: RecordTV.exe <record folder> <series> <episode> <description> <channel> <segments e.g. 20P,4C,20P>");
                 return 1;
             }
-            Console.WriteLine(Record(args[0], args[1], args[2], args[3], int.Parse(args[4]), args[5], DateTime.Now));
+            Console.WriteLine(Record(args[0], args[1], args[2], args[3], int.Parse(args[4]), args[5], DateTime.MinValue));
             return 0;
         }
 
+        /// <summary>
+        /// Writes the recording; a start of DateTime.MinValue means one that ends now.
+        /// </summary>
         public static string Record(string folder, string series, string episode, string description, int channel, string segments, DateTime start)
         {
             StringBuilder body = new StringBuilder();
@@ -33,6 +36,7 @@ namespace StandIn
                 body.Append(s[s.Length - 1], int.Parse(s.Substring(0, s.Length - 1)) * 60);
             }
 
+            if (start == DateTime.MinValue) { start = DateTime.Now.AddSeconds(-body.Length); }
             string path = Path.Combine(folder, string.Format("{0}_{1}_{2:yyyy_MM_dd_HH_mm_ss}.dvr-ms", series.Replace(' ', '_'), channel, start));
             byte[] header = new byte[30];
             Array.Copy(new Guid("75B22630-668E-11CF-A6D9-00AA0062CE6C").ToByteArray(), header, 16);

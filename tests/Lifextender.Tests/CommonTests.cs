@@ -96,8 +96,6 @@ namespace Lifextender.Tests
         [Fact]
         public void SettingsSaveThenLoadKeepsValues()
         {
-            string path = Settings.GetSavePath();
-            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
             Settings settings = new Settings();
             string record = NewFolder();
             settings.RecordPath = record;
@@ -107,9 +105,8 @@ namespace Lifextender.Tests
             settings.TotalMinutesRemoved = 1234;
             settings.Blacklist.Add("a.dvr-ms");
             settings.RuleSet = NewRuleSet(RuleSetBinary.Or, RuleSetInclusion.Ignore, NewRule(RuleCategoryName.Channel, RuleCategoryOperand.IsLessThan, 5));
-            try
+            using (new SettingsFile(settings))
             {
-                settings.Save();
                 Settings loaded = Settings.Load();
                 Assert.Equal(record, loaded.RecordPath);
                 Assert.Equal(DiscardOptionType.Move, loaded.DiscardOption);
@@ -119,10 +116,6 @@ namespace Lifextender.Tests
                 Assert.Contains("a.dvr-ms", loaded.Blacklist);
                 Assert.Equal(settings.RuleSet.ToString(), loaded.RuleSet.ToString());
                 Assert.Equal(5, loaded.RuleSet.Rules[0].Value);
-            }
-            finally
-            {
-                if (saved == null) { File.Delete(path); } else { File.WriteAllText(path, saved); }
             }
         }
 
