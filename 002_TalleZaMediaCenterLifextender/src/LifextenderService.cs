@@ -652,7 +652,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                     try {
                         // The icon's window belongs to the UI thread; hidden and shown from this
                         // thread, it is lost from the tray under Mono.
-                        progressForm.Invoke(new MethodInvoker(delegate {
+                        progressForm.BeginInvoke(new MethodInvoker(delegate {
                             notifyIcon.Visible = false;
                             notifyIcon.Visible = true;
                         }));

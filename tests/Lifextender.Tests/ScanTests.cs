@@ -186,9 +186,9 @@ namespace Lifextender.Tests
                 Assert.False(File.Exists(partial));
                 Assert.False(File.Exists(shortCopy));
                 TVShow kept = new TVShow(longCopy);
-                Assert.True(kept.UnCommercialized);
+                Assert.True(kept.UnCommercialized, "the longer copy is uncommercialized");
                 Assert.Equal(6, kept.CommercialLengthMinutes);
-                Assert.True(File.Exists(broken));
+                Assert.True(File.Exists(broken), "the failing file is restored");
                 Assert.Contains(broken.ToLower(), Globals.Settings.Blacklist);
                 Assert.Equal(6, Globals.Settings.TotalMinutesRemoved);
                 Assert.False(Globals.InProcess);
