@@ -1,12 +1,14 @@
 // Stand-in for Windows Media Center's TV recorder (a host program, not rebuilt): writes a
 // stand-in recording into the record folder, with the metadata Media Center records in its ASF
-// header and a body that marks programme and commercial time (see RecordingBody.cs).
+// header and a body that marks programme and commercial time (see RecordingBody.cs), and keeps
+// the record folder in Media Center's registry setting.
 // Usage: RecordTV.exe <record folder> <series> <episode> <description> <channel> <segments>
 // where segments are minutes of programme (P) and commercials (C), e.g. "20P,4C,20P".
 using System;
 using System.Collections;
 using System.IO;
 using System.Text;
+using Microsoft.Win32;
 using TalleZa.Library.MediaCenter;
 
 namespace StandIn
@@ -19,6 +21,11 @@ namespace StandIn
             {
                 Console.Error.WriteLine("usage: RecordTV.exe <record folder> <series> <episode> <description> <channel> <segments e.g. 20P,4C,20P>");
                 return 1;
+            }
+            // Media Center keeps the folder it records to in its settings.
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Media Center\Service\Recording"))
+            {
+                key.SetValue("RecordPath", Path.GetFullPath(args[0]));
             }
             Console.WriteLine(Record(args[0], args[1], args[2], args[3], int.Parse(args[4]), args[5], DateTime.MinValue));
             return 0;
