@@ -1057,7 +1057,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                         string msg = "The following file encountered an error while uncommercializing.{0}{1}{0}This file has been blacklisted and restored to it's original location. Details of the error to follow:{0}{0}{2}";
                         msg = string.Format(msg, Environment.NewLine, show.FileName, ex.ToString());
 
-                        Globals.Settings.Blacklist.Add(show.FileName.ToLower());
+                        Globals.Settings.Blacklist.Add(show.FileName);
                         Globals.Settings.Save();
 
                         Functions.LogEvent(msg, EventLogEntryType.Error);

@@ -265,8 +265,9 @@ namespace TalleZa.MediaCenter.Lifextender
             foreach (ListViewItem item in this.lstBlacklist.Items)
             {
                 file = (string)item.Tag;
-                // Stored lower-cased; Tag keeps the original casing for display.
-                items.Add(file.ToLower());
+                // Stored as the file system spells it (a case-sensitive one would not find a
+                // lower-cased path); the scan compares without regard to case.
+                items.Add(file);
             }
 
             return items;

@@ -139,7 +139,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
             Array.Sort(files, StringComparer.OrdinalIgnoreCase);
             foreach (string file in files)
             {
-                if (excludeBlacklisted && settings.Blacklist.Contains(file.ToLower())) { continue; }
+                if (excludeBlacklisted && settings.Blacklist.Exists(b => string.Equals(b, file, StringComparison.OrdinalIgnoreCase))) { continue; }
 
                 TVShow show = new TVShow(file);
                 if (show.FileInUse || show.ErrorOnLoad) { continue; }

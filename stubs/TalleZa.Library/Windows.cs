@@ -27,7 +27,6 @@ namespace TalleZa.Library
     /// </summary>
     public class FlickerFreeListView : ListView
     {
-        private const int WM_LBUTTONDBLCLK = 0x203;
         private bool inDoubleClick;
 
         public FlickerFreeListView()
@@ -38,11 +37,16 @@ namespace TalleZa.Library
 
         public bool DoubleClickDoesCheck { get; set; }
 
-        protected override void WndProc(ref Message m)
+        protected override void OnMouseDown(MouseEventArgs e)
         {
-            inDoubleClick = m.Msg == WM_LBUTTONDBLCLK && !DoubleClickDoesCheck;
-            base.WndProc(ref m);
+            inDoubleClick = e.Clicks > 1 && !DoubleClickDoesCheck;
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
             inDoubleClick = false;
+            base.OnMouseUp(e);
         }
 
         protected override void OnItemCheck(ItemCheckEventArgs e)

@@ -189,7 +189,7 @@ namespace Lifextender.Tests
                 Assert.True(kept.UnCommercialized, "the longer copy is uncommercialized");
                 Assert.Equal(6, kept.CommercialLengthMinutes);
                 Assert.True(File.Exists(broken), "the failing file is restored");
-                Assert.Contains(broken.ToLower(), Globals.Settings.Blacklist);
+                Assert.Contains(broken, Globals.Settings.Blacklist);
                 Assert.Equal(6, Globals.Settings.TotalMinutesRemoved);
                 Assert.False(Globals.InProcess);
             }
