@@ -285,7 +285,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         }
 
         /// <summary>
-        /// The address, Transport security and SPN identity must match what BeginWCFServiceHosting
+        /// The address, security and SPN identity must match what BeginWCFServiceHosting
         /// hosts. The result is stored in the static serviceClient. Every failure is logged and
         /// returns false; nothing is thrown.
         /// </summary>
@@ -293,10 +293,10 @@ namespace TalleZa.MediaCenter.Lifextender {
             bool result = false;
             try {
                 InstanceContext instanceContext = new InstanceContext(context);
-                NetNamedPipeBinding binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.Transport);
+                NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                 System.IdentityModel.Claims.Claim mySpn = System.IdentityModel.Claims.Claim.CreateSpnClaim("Lifextender.exe");
                 System.ServiceModel.EndpointIdentity servicePrincipalName = System.ServiceModel.EndpointIdentity.CreateIdentity(mySpn);
-                EndpointAddress serviceEndpoint = new EndpointAddress(new Uri("net.pipe://localhost/LifextenderHostedService"), servicePrincipalName);
+                EndpointAddress serviceEndpoint = new EndpointAddress(new Uri(Constants.ICPAddress), servicePrincipalName);
 
                 serviceClient = new Proxy.LifextenderHostedServiceClient(instanceContext, binding, serviceEndpoint);
 
@@ -596,7 +596,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 service.ClientConnected += new EventHandler(service_ClientConnected);
                 service.ClientDisconnected += new EventHandler(service_ClientDisconnected);
 
-                string relativeAddress = @"net.pipe://localhost/LifextenderHostedService";
+                string relativeAddress = Constants.ICPAddress;
                 serviceHost = new ServiceHost(service);
                 serviceHost.Faulted += new EventHandler(serviceHost_Faulted);
 
@@ -605,15 +605,15 @@ namespace TalleZa.MediaCenter.Lifextender {
                 System.ServiceModel.Description.ServiceMetadataBehavior metadata = new System.ServiceModel.Description.ServiceMetadataBehavior();
                 serviceHost.Description.Behaviors.Add(metadata);
 
-                // add a named pipe endpoint
-                NetNamedPipeBinding pipe = new NetNamedPipeBinding(NetNamedPipeSecurityMode.Transport);
+                // add the pipe endpoint (TCP on this machine, see Constants.ICPAddress)
+                NetTcpBinding pipe = new NetTcpBinding(SecurityMode.None);
                 System.ServiceModel.Description.ServiceEndpoint endPoint = serviceHost.AddServiceEndpoint(typeof(ILifextenderHostedService), pipe, relativeAddress);
                 endPoint.ListenUriMode = System.ServiceModel.Description.ListenUriMode.Explicit;
                 endPoint.Name = "ServiceEndpoint";
 
                 // add a mex endpoint so we can make use of WCF from any platform
-                System.ServiceModel.Channels.Binding mexPipeBinding = System.ServiceModel.Description.MetadataExchangeBindings.CreateMexNamedPipeBinding();
-                serviceHost.AddServiceEndpoint(typeof(System.ServiceModel.Description.IMetadataExchange), mexPipeBinding, relativeAddress + "/mex");
+                System.ServiceModel.Channels.Binding mexPipeBinding = System.ServiceModel.Description.MetadataExchangeBindings.CreateMexTcpBinding();
+                serviceHost.AddServiceEndpoint(typeof(System.ServiceModel.Description.IMetadataExchange), mexPipeBinding, Constants.ICPMexAddress);
 
                 serviceHost.Open();
             } catch (Exception ex) {
@@ -762,6 +762,8 @@ namespace TalleZa.MediaCenter.Lifextender {
         private void StartAnimateIcon() {
             animationTimer = new System.Timers.Timer();
             animationTimer.Interval = 100;
+            // The icon is drawn on the UI thread; under Mono it must also be changed there.
+            animationTimer.SynchronizingObject = progressForm;
             animationTimer.Elapsed += new System.Timers.ElapsedEventHandler(animationintervalScanWaitableElapsed);
 
             notifyIcon.Icon = Resources.tray_busy_01;

@@ -14,7 +14,7 @@ using Timer = System.Timers.Timer;
 
 namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
 {
-    public sealed class Connect : IAddInEntryPoint, IAddInModule, ILifextenderHostedServiceCallback
+    public sealed class Connect : IAddInEntryPoint, IAddInModule, global::ILifextenderHostedServiceCallback
     {
         private bool _connectionEstablished = false;
         private int _heartbeatInterval = 10000;
@@ -115,7 +115,7 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
                 {
                     _client.PingServer();
                 }
-                catch (CommunicationException)
+                catch (Exception) // under Mono a dead connection fails with an IOException
                 {
                     _connectionEstablished = false;
                     if (_settings.AlertNoServerConnection)
@@ -134,10 +134,10 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
             try
             {
                 InstanceContext ctx = new InstanceContext(this);
-                NetNamedPipeBinding binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.Transport);
+                NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                 Claim claim = Claim.CreateSpnClaim("Lifextender.exe");
                 EndpointIdentity identity = EndpointIdentity.CreateIdentity(claim);
-                EndpointAddress endPointAddress = new EndpointAddress(new Uri("net.pipe://localhost/LifextenderHostedService"), identity);
+                EndpointAddress endPointAddress = new EndpointAddress(new Uri(Constants.ICPAddress), identity);
 
                 _client = new LifextenderHostedServiceClient(ctx, binding, endPointAddress);
                 _client.EstablishConnection();

@@ -9,7 +9,7 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
     /// This interface defines the operations that the background service client exposes
     /// to the clients.
     /// </summary>
-    [ServiceContract(SessionMode = SessionMode.Required, CallbackContract = typeof(ILifextenderHostedServiceCallback))]
+    [ServiceContract(SessionMode = SessionMode.Required, CallbackContract = typeof(global::ILifextenderHostedServiceCallback))]
     public interface ILifextenderHostedService
     {
         /// <summary>
