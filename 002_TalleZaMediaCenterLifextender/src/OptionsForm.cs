@@ -638,7 +638,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 return;
             }
 
-            Globals.LifextenderService.updateCheckTimer.Stop();
+            Globals.LifextenderService.updateCheckTimer.Start();
             Globals.Settings.Save();
         }
 

@@ -80,8 +80,10 @@ namespace TalleZa.AutoUpdate
             Uri source = new Uri(lastResponse.InstallerUrl, UriKind.RelativeOrAbsolute);
             if (!source.IsAbsoluteUri) { source = new Uri(Path.GetFullPath(lastResponse.InstallerUrl)); }
 
-            Directory.CreateDirectory(LocalSaveDir);
-            string installer = Path.Combine(LocalSaveDir, Path.GetFileName(source.LocalPath));
+            // LocalSaveDir is a Windows path ("...\TalleZa\Lifextender"): its folders here
+            string saveDir = LocalSaveDir.Replace('\\', Path.DirectorySeparatorChar);
+            Directory.CreateDirectory(saveDir);
+            string installer = Path.Combine(saveDir, Path.GetFileName(source.LocalPath));
             using (WebClient client = new WebClient())
             {
                 client.DownloadFile(source, installer);

@@ -78,7 +78,7 @@ namespace Microsoft.SDK.Samples.VistaBridge.Library
                 foreach (TaskDialogCommandLink link in Controls)
                 {
                     TaskDialogCommandLink command = link;
-                    Button button = new Button { Text = command.Instruction + (string.IsNullOrEmpty(command.Text) ? "" : "\n" + command.Text), AutoSize = true, MaximumSize = new Size(440, 0), Name = command.Name };
+                    Button button = new Button { Text = command.Instruction + (string.IsNullOrEmpty(command.Text) ? "" : "\n" + command.Text), Size = new Size(440, string.IsNullOrEmpty(command.Text) ? 28 : 60), Name = command.Name };
                     button.Click += delegate { command.RaiseClick(); form.DialogResult = DialogResult.OK; };
                     panel.Controls.Add(button);
                     if (command.Default) { form.AcceptButton = button; }
