@@ -6,6 +6,8 @@ cd "$(dirname "$0")"
 dotnet build Lifextender.slnx -nologo -v q || exit 1
 # The runner runs from out/, so that the program finds its helpers beside itself as it does when started.
 cp -n "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.* out/
+# The tests run in the runner's process, so its config names the update feed that UpdateTests writes.
+grep -q AutoUpdateFeed out/xunit.console.exe.config || sed -i 's#<configuration>#<configuration><appSettings><add key="AutoUpdateFeed" value="/tmp/lifextender-tests-update.xml" /></appSettings>#' out/xunit.console.exe.config
 rm -f out/results.xml
 export MONO_EVENTLOG_TYPE="local:$PWD/out/eventlog"
 xvfb-run -a mono out/xunit.console.exe out/Lifextender.Tests.dll -parallel none -noappdomain -xml out/results.xml

@@ -21,7 +21,7 @@ namespace Lifextender.Tests
         private static readonly DateTime Start = new DateTime(2026, 3, 4, 20, 0, 0);
 
         /// <summary>The add-in's side of the pipe, keeping what Lifextender sends.</summary>
-        private class Callback : ILifextenderHostedServiceCallback
+        internal class Callback : ILifextenderHostedServiceCallback
         {
             public readonly List<string> Received = new List<string>();
             public void TVShowUnCommercializeComplete(string fileName) { lock (Received) Received.Add("complete " + fileName); }
@@ -51,7 +51,7 @@ namespace Lifextender.Tests
             public void Dispose() { }
         }
 
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 250 && !condition(); i++)
             {
@@ -60,46 +60,59 @@ namespace Lifextender.Tests
             }
         }
 
-        [Fact]
-        public void PipeServiceTalksWithItsClientsOverLoopback()
+        /// <summary>
+        /// Starts Lifextender with the settings, hosts its pipe service as it does at start and
+        /// connects a client with the add-in's generated contract.
+        /// </summary>
+        internal static void WithPipe(Settings settings, Action<LifextenderService, LifextenderHostedService, LifextenderHostedServiceClient, Callback> body)
         {
-            string dir = CommonTests.NewFolder();
-            Settings settings = new Settings { RecordPath = dir, WorkingPath = dir, ShowTVShowInfoDialog = false, LastNotifiedVersion = typeof(LifextenderService).Assembly.GetName().Version.ToString() };
-            string file = RecordTV.Record(dir, "Taxi", "Pilot", "Cab.", 3, "15P,4C,15P", Start);
+            settings.ShowTVShowInfoDialog = false;
+            settings.LastNotifiedVersion = settings.LastNotifiedVersion ?? typeof(LifextenderService).Assembly.GetName().Version.ToString();
             using (new SettingsFile(settings))
             {
                 LifextenderService lifextender = new LifextenderService();
                 typeof(LifextenderService).GetMethod("BeginWCFServiceHosting", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, null);
                 LifextenderHostedService service = (LifextenderHostedService)typeof(LifextenderService).GetField("service", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lifextender);
+                Callback callback = new Callback();
+                LifextenderHostedServiceClient client = new LifextenderHostedServiceClient(new InstanceContext(callback), new NetTcpBinding(SecurityMode.None), new EndpointAddress(Constants.ICPAddress));
                 try
                 {
-                    Callback callback = new Callback();
-                    LifextenderHostedServiceClient client = new LifextenderHostedServiceClient(new InstanceContext(callback), new NetTcpBinding(SecurityMode.None), new EndpointAddress(Constants.ICPAddress));
                     client.EstablishConnection();
                     WaitFor(() => Globals.ClientCount == 1);
                     Assert.Equal(1, Globals.ClientCount);
-
-                    client.PingServer();
-                    service.SendMessage("You have run out of room.", false);
-                    service.NotifyTVShowUnCommercializeComplete(new TVShow(file));
-                    WaitFor(() => callback.Received.Count == 2);
-                    Assert.Equal(new[] { "ok You have run out of room.", "complete " + file }, callback.Received);
-
-                    client.ScanMediaLibrary(AutoScanMode.MediaCenterAddIn);
-                    WaitFor(() => new TVShow(file).UnCommercialized);
-                    Assert.True(new TVShow(file).UnCommercialized);
-                    WaitFor(() => !Globals.InProcess);
-
-                    client.ClientDisconnect();
-                    client.Abort();
-                    WaitFor(() => Globals.ClientCount == 0);
-                    Assert.Equal(0, Globals.ClientCount);
+                    body(lifextender, service, client, callback);
                 }
                 finally
                 {
+                    client.Abort();
                     typeof(LifextenderService).GetMethod("EndWCFServiceHosting", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, null);
                 }
             }
+        }
+
+        [Fact]
+        public void PipeServiceTalksWithItsClientsOverLoopback()
+        {
+            string dir = CommonTests.NewFolder();
+            string file = RecordTV.Record(dir, "Taxi", "Pilot", "Cab.", 3, "15P,4C,15P", Start);
+            WithPipe(new Settings { RecordPath = dir, WorkingPath = dir }, (lifextender, service, client, callback) =>
+            {
+                client.PingServer();
+                service.SendMessage("You have run out of room.", false);
+                service.NotifyTVShowUnCommercializeComplete(new TVShow(file));
+                WaitFor(() => callback.Received.Count == 2);
+                Assert.Equal(new[] { "ok You have run out of room.", "complete " + file }, callback.Received);
+
+                client.ScanMediaLibrary(AutoScanMode.MediaCenterAddIn);
+                WaitFor(() => new TVShow(file).UnCommercialized);
+                Assert.True(new TVShow(file).UnCommercialized);
+                WaitFor(() => !Globals.InProcess);
+
+                client.ClientDisconnect();
+                client.Abort();
+                WaitFor(() => Globals.ClientCount == 0);
+                Assert.Equal(0, Globals.ClientCount);
+            });
         }
 
         [Fact]
