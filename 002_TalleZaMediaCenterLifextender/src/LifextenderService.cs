@@ -320,7 +320,8 @@ namespace TalleZa.MediaCenter.Lifextender {
 
         internal void QuitFromUpgrade() {
             Functions.LogEvent("Quitting Lifextender due to upgrade");
-            Quit();
+            // ApplyUpdate calls this on the pipe's thread; the tray icon is removed on the UI thread.
+            progressForm.Invoke(new MethodInvoker(Quit));
         }
 
         /// <summary>
