@@ -23,11 +23,11 @@ namespace TalleZa.MediaCenter.Lifextender {
     /// </summary>
     class SpaceUnavailableException : Exception {
         /// <summary>
-        /// Additional space, in GB, needed to continue processing.
+        /// Additional space, in bytes, needed to continue processing.
         /// </summary>
         public long Needed;
         /// <summary>
-        /// Space, in GB, that is available.
+        /// Space, in bytes, that is available.
         /// </summary>
         public long Available;
         /// <summary>
