@@ -39,12 +39,9 @@ namespace Microsoft.MediaCenter
 
     public class TVSchedule
     {
+#pragma warning disable 67 // the stand-in records no TV, so it never raises this
         public event EventHandler<TVRecordStateChangedEventArgs> TVRecordStateChanged;
-
-        protected void OnTVRecordStateChanged(TVRecordStateChangedEventArgs e)
-        {
-            if (TVRecordStateChanged != null) { TVRecordStateChanged(this, e); }
-        }
+#pragma warning restore 67
     }
 
     public abstract class MediaExperience
