@@ -10,7 +10,10 @@ cp -n "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tool
 grep -q AutoUpdateFeed out/xunit.console.exe.config || sed -i 's#<configuration>#<configuration><appSettings><add key="AutoUpdateFeed" value="/tmp/lifextender-tests-update.xml" /></appSettings>#' out/xunit.console.exe.config
 rm -f out/results.xml
 export MONO_EVENTLOG_TYPE="local:$PWD/out/eventlog"
-xvfb-run -a mono out/xunit.console.exe out/Lifextender.Tests.dll -parallel none -noappdomain -xml out/results.xml
+# A run that hangs (a window waiting for a click) is stopped and counts as a failure.
+timeout -k 30 300 xvfb-run -a mono out/xunit.console.exe out/Lifextender.Tests.dll -parallel none -noappdomain -xml out/results.xml
+RC=$?
+[ $RC -eq 124 ] || [ $RC -eq 137 ] && { echo "the test run did not end within 5 minutes"; rm -f out/results.xml; }
 P=$(grep -o 'passed="[0-9]*"' out/results.xml 2>/dev/null | head -1 | tr -dc 0-9)
 F=$(grep -o 'failed="[0-9]*"' out/results.xml 2>/dev/null | head -1 | tr -dc 0-9)
 E=$(grep -o 'errors="[0-9]*"' out/results.xml 2>/dev/null | head -1 | tr -dc 0-9)

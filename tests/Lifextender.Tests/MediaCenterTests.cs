@@ -67,6 +67,8 @@ namespace Lifextender.Tests
         internal static void WithPipe(Settings settings, Action<LifextenderService, LifextenderHostedService, LifextenderHostedServiceClient, Callback> body)
         {
             settings.ShowTVShowInfoDialog = false;
+            // Without a record path Lifextender reads Media Center's registry key, or shows a box.
+            settings.RecordPath = settings.RecordPath ?? CommonTests.NewFolder();
             settings.LastNotifiedVersion = settings.LastNotifiedVersion ?? typeof(LifextenderService).Assembly.GetName().Version.ToString();
             using (new SettingsFile(settings))
             {
