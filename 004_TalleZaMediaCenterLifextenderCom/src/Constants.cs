@@ -3,9 +3,10 @@ namespace TalleZa.MediaCenter.Lifextender.Common
     public class Constants
     {
         // Mono does not carry duplex channels over named pipes, so the service is offered over TCP
-        // on this machine; its metadata cannot share the service's port.
-        public const string ICPAddress = @"net.tcp://localhost:8732/LifextenderHostedService";
-        public const string ICPMexAddress = @"net.tcp://localhost:8733/LifextenderHostedService/mex";
+        // on the loopback address (for "localhost" Mono listens on every interface); its metadata
+        // cannot share the service's port.
+        public const string ICPAddress = @"net.tcp://127.0.0.1:8732/LifextenderHostedService";
+        public const string ICPMexAddress = @"net.tcp://127.0.0.1:8733/LifextenderHostedService/mex";
         public const string WorkingDirName = @"Lifextender Working Bin";
         public const string HelpUrl = @"http://www.help.example/documentation.aspx";
         public const string AnalyzingDirName = "Lifextender Analyzing Bin";
