@@ -77,7 +77,7 @@ namespace TalleZa.MediaCenter.Lifextender
                     txtOutputDirectory.Text = Globals.Settings.RecordPath;
                 }
 
-                // None and Suspend both use index 0; only the checkbox tells them apart.
+                // NoSleep and Suspend both use index 0; only the checkbox tells them apart.
                 switch (Globals.Settings.SleepAfterCompletion)
                 {
                     case SleepMode.NoSleep:
@@ -129,7 +129,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 // Set explicitly because the CheckedChanged handler does not run when Checked
                 // keeps its value.
                 this.grpAutomatedScan.Enabled = this.chkAutomatedScan.Checked;
-                // With ScanType None no radio button is set; interval is chosen so that Dehydrate
+                // With ScanType Manual no radio button is set; interval is chosen so that Dehydrate
                 // always finds one checked if scanning is switched on later.
                 if (!this.rdoScheduledScan.Checked && !this.rdoIntervalScan.Checked && !this.rdoFileWatcher.Checked)
                 {

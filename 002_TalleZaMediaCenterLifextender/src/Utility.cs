@@ -650,7 +650,7 @@ namespace TalleZa.MediaCenter.Lifextender
                     }
                 }
 
-                // Any option other than MoveToPath and Recycle deletes permanently.
+                // Any option other than Move and Recycle deletes permanently.
                 RecycleOption recycleOption = (Globals.Settings.DiscardOption == DiscardOptionType.Recycle) ? RecycleOption.SendToRecycleBin : RecycleOption.DeletePermanently;
                 Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(fileName, UIOption.OnlyErrorDialogs, recycleOption);
 
