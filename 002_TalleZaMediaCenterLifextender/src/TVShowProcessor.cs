@@ -115,7 +115,10 @@ namespace TalleZa.MediaCenter.Lifextender
             Functions.LogEvent(string.Format("{0} uncommercialized - {1} removed", show.TitlePrint, Functions.FormatTimeSpan(minutes)));
 
             show.FileName = destination;
-            Step(show, "Done.", 100);
+            // The show is finished: a Skip pressed by now comes too late for it, and is not
+            // carried over to the next show.
+            SkipShow = false;
+            ProgressForm.ShowProgress(show, "Done.", 100);
             return TVShowProcessingResult.Successful;
         }
 

@@ -122,7 +122,7 @@ namespace Lifextender.Tests
         }
 
         [Fact]
-        public void SkipRaisesAndRestoreBringsBackAHalfProcessedRecording()
+        public void SkipRaisesUntilTheShowIsFinishedAndRestoreBringsBackAHalfProcessedRecording()
         {
             Globals.Settings = NewLibrary();
             string file = RecordTV.Record(Globals.Settings.RecordPath, "Taxi", "Pilot", "Cab.", 3, "15P,4C,15P", Start);
@@ -142,6 +142,16 @@ namespace Lifextender.Tests
             Assert.True(File.Exists(file));
             Assert.False(File.Exists(Utility.GetFileNameStorePath()));
             Assert.Empty(Directory.GetFiles(Globals.Settings.FullWorkingPath));
+
+            // Skip pressed during the last step, when the new file is in place, leaves the show finished.
+            processor.SkipShow = false;
+            processor.ProgressForm.lblStep.TextChanged += delegate { processor.SkipShow |= processor.ProgressForm.lblStep.Text == "Finishing..."; };
+            using (new SettingsFile(null))
+            {
+                Assert.Equal(TVShowProcessingResult.Successful, processor.ProcessShow(new TVShow(file)));
+                Assert.True(new TVShow(file).UnCommercialized);
+                Assert.False(processor.SkipShow);
+            }
         }
 
         [Fact]
