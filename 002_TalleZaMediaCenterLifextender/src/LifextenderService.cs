@@ -639,20 +639,24 @@ namespace TalleZa.MediaCenter.Lifextender {
         }
 
         internal void ShowBalloonTooltip(string title, string description) {
-            notifyIcon.BalloonTipText = description;
-            notifyIcon.BalloonTipIcon = ToolTipIcon.Info;
-            notifyIcon.BalloonTipTitle = title;
-            notifyIcon.ShowBalloonTip(5000);
+            progressForm.Invoke(new MethodInvoker(delegate {
+                notifyIcon.BalloonTipText = description;
+                notifyIcon.BalloonTipIcon = ToolTipIcon.Info;
+                notifyIcon.BalloonTipTitle = title;
+                notifyIcon.ShowBalloonTip(5000);
+            }));
 
             // because repeated calls to this method causes exceptions to
             // be reported on terminate call, we force a redraw to clear
             // this condition.
+            // Under Mono, hiding and showing the icon (even on the UI thread) has the tray dock it
+            // again, which the tray now and then loses; there the balloon closes by itself.
+            if (Type.GetType("Mono.Runtime") != null) { return; }
             ThreadStart doify = new ThreadStart(delegate() {
                 Thread.Sleep(5000);
                 if (notifyIcon != null) {
                     try {
-                        // The icon's window belongs to the UI thread; hidden and shown from this
-                        // thread, it is lost from the tray under Mono.
+                        // The icon's window belongs to the UI thread.
                         progressForm.BeginInvoke(new MethodInvoker(delegate {
                             notifyIcon.Visible = false;
                             notifyIcon.Visible = true;
@@ -773,6 +777,15 @@ namespace TalleZa.MediaCenter.Lifextender {
             animationTimer.Start();
         }
 
+        /// <summary>
+        /// The tray icon, its balloon and its menu belong to the UI thread. Under Mono, changed
+        /// from the scan's thread, the icon is repainted while its image is replaced (the process
+        /// ends) or it leaves the tray; so the scan changes them through the progress form.
+        /// </summary>
+        private void SetTrayText(string text) {
+            progressForm.Invoke(new MethodInvoker(delegate { notifyIcon.Text = text; }));
+        }
+
         private void StopAnimateIcon() {
             animationTimer.Stop();
             animationTimer.Dispose();
@@ -805,14 +818,18 @@ namespace TalleZa.MediaCenter.Lifextender {
             }
 
             Globals.InProcess = true;
-            StartAnimateIcon();
-            ToggleEnableMenuItems(false);
+            progressForm.Invoke(new MethodInvoker(delegate {
+                StartAnimateIcon();
+                ToggleEnableMenuItems(false);
+            }));
         }
 
         private void EndScan() {
             Globals.InProcess = false;
-            ToggleEnableMenuItems(true);
-            StopAnimateIcon();
+            progressForm.Invoke(new MethodInvoker(delegate {
+                ToggleEnableMenuItems(true);
+                StopAnimateIcon();
+            }));
 
             if (Globals.Settings.StartExternalProcessWhenScanning) {
                 EndExternalBusyProcess();
@@ -910,7 +927,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 if (!noError) {
                     // there was an error - inform the user by making the user
                     // aware that something bad happened.
-                    notifyIcon.Text = "The last scan attempt was unsuccessful.";
+                    SetTrayText("The last scan attempt was unsuccessful.");
                 }
 
                 EndScan();
@@ -963,7 +980,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             if (System.Diagnostics.Process.GetProcessesByName("comskip").Length > 0
                     || System.Diagnostics.Process.GetProcessesByName("ShowAnalyzer").Length > 0
                     || System.Diagnostics.Process.GetProcessesByName("dvrcut").Length > 0) {
-                notifyIcon.ShowBalloonTip(5000, "External Processes Running...", "Either Comskip, ShowAnalyzer or DVRCut is currently running.", ToolTipIcon.Warning);
+                progressForm.Invoke(new MethodInvoker(delegate { notifyIcon.ShowBalloonTip(5000, "External Processes Running...", "Either Comskip, ShowAnalyzer or DVRCut is currently running.", ToolTipIcon.Warning); }));
                 return false;
             }
 
@@ -972,7 +989,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             // Baseline for this run's total. Example: 1200 minutes before and 1290 after reports
             // 90 minutes.
             long currentTotalComMin = Globals.Settings.TotalMinutesRemoved;
-            notifyIcon.Text = Functions.SlimText("Scanning library for TV shows with commercials...", 64);
+            SetTrayText(Functions.SlimText("Scanning library for TV shows with commercials...", 64));
             foreach (TVShow show in shows) {
                 processQueue.Enqueue(show);
             }
@@ -984,7 +1001,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             string message = string.Empty;
             string detail = string.Format("{1} Last scanned at {0}.", DateTime.Now.ToShortTimeString().ToLower(), notify);
 
-            notifyIcon.Text = Functions.SlimText(detail, 64);
+            SetTrayText(Functions.SlimText(detail, 64));
 
             if (processQueue.Count > 0) {
                 message = notify + " Please wait while your life is extended...";
@@ -1008,7 +1025,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 while (processQueue.Count > 0) {
                     TVShow show = processQueue.Dequeue();
                     try {
-                        notifyIcon.Text = Functions.SlimText(string.Format("UnCommercializing {0}...", show.TitlePrint), 64);
+                        SetTrayText(Functions.SlimText(string.Format("UnCommercializing {0}...", show.TitlePrint), 64));
                         TVShowProcessingResult result = processor.ProcessShow(show);
 
                         // if the result was successful and we're set to announce each
