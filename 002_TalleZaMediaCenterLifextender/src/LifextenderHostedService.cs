@@ -24,6 +24,8 @@ namespace TalleZa.MediaCenter.Lifextender
 
         private List<TVShow> _dirtyShows = null;
         private List<ILifextenderHostedServiceCallback> _callbackList = new List<ILifextenderHostedServiceCallback>();
+        // Service calls and the refresh threads change the list at the same time.
+        private readonly object _callbackLock = new object();
 
         #endregion Private Fields 
 
@@ -95,20 +97,21 @@ namespace TalleZa.MediaCenter.Lifextender
                     int newWidth = 144;
                     int newHeight = 109;
 
-                    Bitmap newBitmap = new Bitmap(newWidth, newHeight, PixelFormat.Format32bppArgb);
-                    Graphics g = Graphics.FromImage(newBitmap);
-
-                    Rectangle storedArea = new Rectangle(0, 0, newWidth, newHeight);
-                    // Source and destination are the same size, so this copies a 144x109 region
-                    // starting at (28, 47) without scaling.
-                    Rectangle imageArea = new Rectangle(28, 47, newWidth, newHeight);
-
-                    g.DrawImage(show.ThumbnailPicture.Picture, storedArea, imageArea, GraphicsUnit.Pixel);
-
-                    // An existing thumbnail file is never overwritten.
-                    if (!File.Exists(show.ThumbnailPath))
+                    using (Bitmap newBitmap = new Bitmap(newWidth, newHeight, PixelFormat.Format32bppArgb))
+                    using (Graphics g = Graphics.FromImage(newBitmap))
                     {
-                        newBitmap.Save(show.ThumbnailPath);
+                        Rectangle storedArea = new Rectangle(0, 0, newWidth, newHeight);
+                        // Source and destination are the same size, so this copies a 144x109 region
+                        // starting at (28, 47) without scaling.
+                        Rectangle imageArea = new Rectangle(28, 47, newWidth, newHeight);
+
+                        g.DrawImage(show.ThumbnailPicture.Picture, storedArea, imageArea, GraphicsUnit.Pixel);
+
+                        // An existing thumbnail file is never overwritten.
+                        if (!File.Exists(show.ThumbnailPath))
+                        {
+                            newBitmap.Save(show.ThumbnailPath);
+                        }
                     }
                 }
                 catch (Exception)
@@ -182,9 +185,14 @@ namespace TalleZa.MediaCenter.Lifextender
 
             // Channel equality is the duplicate check; a repeat call from the same channel does
             // nothing.
-            if (!_callbackList.Contains(channel))
+            bool added;
+            lock (_callbackLock)
             {
-                _callbackList.Add(channel);
+                added = !_callbackList.Contains(channel);
+                if (added) { _callbackList.Add(channel); }
+            }
+            if (added)
+            {
                 // Pings every client, which drops dead channels before ClientConnected is raised.
                 RefreshCallbackList();
 
@@ -198,7 +206,7 @@ namespace TalleZa.MediaCenter.Lifextender
                     if (FirstClientConnected != null) FirstClientConnected(this, new EventArgs());
                     FirstClientConnected = null;
                 });
-                Thread thread = new Thread(ts);
+                Thread thread = new Thread(ts) { IsBackground = true };
                 thread.Start();
             }
         }
@@ -309,11 +317,11 @@ namespace TalleZa.MediaCenter.Lifextender
         {
             try
             {
-                //Iterate Clients
-                for (int i = 0; i < _callbackList.Count; i++)
+                //Iterate Clients (a copy, since other threads change the list meanwhile)
+                ILifextenderHostedServiceCallback[] callbacks;
+                lock (_callbackLock) { callbacks = _callbackList.ToArray(); }
+                foreach (ILifextenderHostedServiceCallback callback in callbacks)
                 {
-                    ILifextenderHostedServiceCallback callback = _callbackList[i];
-
                     try
                     {
                         method(callback);
@@ -321,8 +329,7 @@ namespace TalleZa.MediaCenter.Lifextender
                     catch (Exception)
                     {
                         //Remove
-                        _callbackList.RemoveAt(i);
-                        i--;
+                        lock (_callbackLock) { _callbackList.RemoveAll(delegate(ILifextenderHostedServiceCallback c) { return ReferenceEquals(c, callback); }); }
                     }
                 }
             }

@@ -37,8 +37,10 @@ namespace TalleZa.MediaCenter.Lifextender {
 
         private System.Timers.Timer animationTimer;
         internal System.Timers.Timer updateCheckTimer;
+        private EventHandler pendingUpdateNotice;
 
         private Thread workerThread;
+        private readonly object scanLock = new object();
         private int animationSceneCount = 0;
         private int animationSceneMax = 18;
 
@@ -908,6 +910,13 @@ namespace TalleZa.MediaCenter.Lifextender {
 
             EnsureRecordPathExists(true);
 
+            // The flag is taken before the worker starts, so a request arriving at the same
+            // moment finds the scan running.
+            lock (scanLock) {
+                if (Globals.InProcess) { return; }
+                Globals.InProcess = true;
+            }
+
             ThreadStart scanDirMethod = new ThreadStart(delegate() {
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
 
@@ -1523,10 +1532,13 @@ namespace TalleZa.MediaCenter.Lifextender {
                         if (service.CallbackList.Count == 0) {
                             // callbacks not connected yet - wait until they connect to send notification
                             callbackStarted = false;
-                            service.FirstClientConnected += delegate(object o, EventArgs arg) {
+                            // A later check replaces a notice that is still waiting.
+                            service.FirstClientConnected -= pendingUpdateNotice;
+                            pendingUpdateNotice = delegate(object o, EventArgs arg) {
                                 service.NotifyUpdateAvailable(response.VersionAvailable, response.AllowUserToUpdate);
                                 updateCheckTimer.Start();
                             };
+                            service.FirstClientConnected += pendingUpdateNotice;
                         } else {
                             service.NotifyUpdateAvailable(response.VersionAvailable, response.AllowUserToUpdate);
                         }

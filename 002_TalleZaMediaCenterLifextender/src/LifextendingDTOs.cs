@@ -90,10 +90,10 @@ namespace TalleZa.MediaCenter.Lifextender {
         public event FileSystemEventHandler RecordingStopped;
 
         /// <summary>
-        /// File system event object. Stores file information for handling by
+        /// Time of the latest write to each recording. Stores file information for handling by
         /// the timer.
         /// </summary>
-        private FileSystemEventArgs fe;
+        private Dictionary<string, DateTime> pending = new Dictionary<string, DateTime>();
 
         /// <summary>
         /// Patience threshold before considering a file done. Default is 5 seconds.
@@ -128,12 +128,13 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// Fires when a file is changed.
         /// </summary>
         private void MediaCenterFileWatcher_Changed(object sender, FileSystemEventArgs e) {
-            // Only the latest event is kept, so if two recordings change within the same quiet
-            // period, only the last one is checked when the timer fires.
-            fe = e;
-            // Stopping and restarting resets the countdown, so the timer fires only after the
-            // interval passes with no further writes.
-            timer.Stop();
+            // Each recording keeps its own latest write, so two recordings written at once are
+            // both checked.
+            lock (pending) {
+                pending[e.FullPath] = DateTime.Now;
+            }
+            // Start leaves a running countdown as it is, so writes to one recording do not hold
+            // back the check of another.
             timer.Start();
         }
 
@@ -145,32 +146,47 @@ namespace TalleZa.MediaCenter.Lifextender {
             // interval.
             timer.Stop();
 
-            if (fe == null) return;
-            if (!File.Exists(fe.FullPath)) return;
-            // This returns without restarting the timer, so the file is checked again only after
-            // its next Changed event.
-            if (Common.Functions.FileInUse(fe.FullPath)) return;
-
-            TVShow Scanner = new TVShow(fe.FullPath);
-            if (Scanner.ErrorOnLoad) return;
-
-            // If EndTime is 20:00:00, a check at 20:01:30 gives 90 seconds and the file is
-            // announced. At 20:03:00 it gives 180 and the file is not.
-            TimeSpan tsDown = DateTime.Now.Subtract(Scanner.EndTime);
-
-            // Abs lets an end time up to 120 seconds before or after now pass.
-            double TotalMinutesDown = Math.Abs(tsDown.TotalSeconds);
-            if (TotalMinutesDown > 120) return;
-
-            // This runs on a thread-pool thread, so handlers that touch Windows Forms controls
-            // must marshal to the UI thread.
-            if (RecordingStopped != null) {
-                RecordingStopped(this, fe);
+            // Only recordings with no write for the patience threshold are checked; the others
+            // wait for a later tick. Taking them out here lets a newer write put them back.
+            List<string> quiet = new List<string>();
+            lock (pending) {
+                foreach (KeyValuePair<string, DateTime> write in pending) {
+                    if (DateTime.Now.Subtract(write.Value).TotalMilliseconds >= patienceThreshold) quiet.Add(write.Key);
+                }
+                foreach (string path in quiet) pending.Remove(path);
             }
 
-            // Clearing stops a later timer tick from announcing the same file again without a new
-            // write.
-            fe = null;
+            foreach (string path in quiet) {
+                FileSystemEventArgs fe = new FileSystemEventArgs(WatcherChangeTypes.Changed, System.IO.Path.GetDirectoryName(path), System.IO.Path.GetFileName(path));
+                if (!File.Exists(fe.FullPath)) continue;
+                // A file still held open is checked again at the next tick.
+                if (Common.Functions.FileInUse(fe.FullPath)) {
+                    lock (pending) { if (!pending.ContainsKey(path)) pending[path] = DateTime.MinValue; }
+                    continue;
+                }
+
+                TVShow Scanner = new TVShow(fe.FullPath);
+                if (Scanner.ErrorOnLoad) continue;
+
+                // If EndTime is 20:00:00, a check at 20:01:30 gives 90 seconds and the file is
+                // announced. At 20:03:00 it gives 180 and the file is not.
+                TimeSpan tsDown = DateTime.Now.Subtract(Scanner.EndTime);
+
+                // Abs lets an end time up to 120 seconds before or after now pass.
+                double TotalMinutesDown = Math.Abs(tsDown.TotalSeconds);
+                if (TotalMinutesDown > 120) continue;
+
+                // This runs on a thread-pool thread, so handlers that touch Windows Forms controls
+                // must marshal to the UI thread.
+                if (RecordingStopped != null) {
+                    RecordingStopped(this, fe);
+                }
+            }
+
+            // The timer runs on while a recording waits.
+            lock (pending) {
+                if (pending.Count > 0) timer.Start();
+            }
         }
     }
 

@@ -635,6 +635,7 @@ namespace TalleZa.MediaCenter.Lifextender
             if (Utility.CheckForUpdateAndPromptUpdate(false) == null)
             {
                 Functions.NotifyAlert("Please wait until all processing is complete before attempting an update.");
+                Globals.LifextenderService.updateCheckTimer.Start();
                 return;
             }
 

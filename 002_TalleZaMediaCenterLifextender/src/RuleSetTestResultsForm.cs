@@ -57,6 +57,10 @@ namespace TalleZa.MediaCenter.Lifextender {
             lblTotalIgnored.Text = lblTotalIncluded.Text;
             lblRuleSet.Text = ruleSet + "";
 
+            // The worker hands its results to this window's thread, which needs the window's handle
+            // before ShowDialog has made it.
+            if (!IsHandleCreated) { CreateHandle(); }
+
             ThreadStart mt = new ThreadStart(this.DataBindThreaded);
             Thread t = new Thread(mt);
             t.Priority = ThreadPriority.Lowest;
@@ -91,7 +95,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             // Runs on the UI thread because tree nodes and labels must only be touched there.
             // AddResultNode fills the groups dictionary, and the tree is then rebuilt from those
             // group nodes.
-            this.Invoke(new MethodInvoker(delegate {
+            MethodInvoker showResults = delegate {
                 if (displayIncluded) {
                     foreach (TVShow show in includedShows) {
                         AddResultNode(show, true);
@@ -136,7 +140,9 @@ namespace TalleZa.MediaCenter.Lifextender {
                 ddlFilter.Enabled = true;
                 ClearInfoBox();
                 trvResults.EndUpdate();
-            }));
+            };
+            // A window closed while the shows load has no handle left, and its results are dropped.
+            try { this.Invoke(showResults); } catch (InvalidOperationException) when (!IsHandleCreated) { }
 
         }
 

@@ -86,7 +86,7 @@ namespace TalleZa.MediaCenter.Lifextender
 	        AutoUpdateManager manager;
 	        AutoUpdateResponse response = CheckForUpdate(out manager, out curVersion);
 
-	        // Every other status, Error included, falls to the else-if branch below.
+	        // A failed check is reported as such; only NoNewVersion reaches the last branch.
 	        if (response.UpdateStatus == AutoUpdateStatus.NewVersionFound)
 	        {
 	            if (response.AllowUserToUpdate)
@@ -176,6 +176,10 @@ namespace TalleZa.MediaCenter.Lifextender
 
 	                MessageBox.Show(message, "Lifextender - New Version Available", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 	            }
+	        }
+	        else if (!suppressMessages && response.UpdateStatus == AutoUpdateStatus.Error)
+	        {
+	            MessageBox.Show(string.Format("Lifextender was unable to check for a new version.\n\n{0}", response.ErrorMessage), "Lifextender - Update Check Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
 	        }
 	        else if (!suppressMessages)
 	        {
@@ -300,9 +304,7 @@ namespace TalleZa.MediaCenter.Lifextender
 							Functions.NotifyError(message);
 						}
 						
-						// Rollback here passes false for suppressAlerts, so errors from the
-						// uninstall are shown even when the caller asked for silence.
-						ChangeMediaCenterAddInState(false, false);
+						ChangeMediaCenterAddInState(false, suppressAlerts);
 						return false;
 					}
 					catch (Microsoft.MediaCenter.ApplicationAlreadyRegisteredException) { }
@@ -497,11 +499,10 @@ namespace TalleZa.MediaCenter.Lifextender
         {
             bool success = false;
 
-            // A show without a series title counts as synced, so the bulk sync lists and counts it
-            // too.
+            // A show without a series title is not looked up, so it is not counted as synced.
             if (string.IsNullOrEmpty(show.SeriesTitle))
             {
-                return true;
+                return false;
             }
 
             try

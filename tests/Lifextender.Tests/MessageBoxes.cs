@@ -6,6 +6,9 @@ namespace Lifextender.Tests
 {
     internal static class MessageBoxes
     {
+        /// <summary>The title of the last message box closed.</summary>
+        public static string LastCaption;
+
         /// <summary>
         /// Runs the action on this thread, closing each message box it shows, and returns how
         /// many it showed. The timer ticks inside the message box's own loop.
@@ -25,6 +28,7 @@ namespace Lifextender.Tests
                     foreach (Form box in boxes)
                     {
                         count++;
+                        LastCaption = box.Text;
                         box.Close();
                     }
                 };

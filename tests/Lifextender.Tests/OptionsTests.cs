@@ -172,6 +172,28 @@ namespace Lifextender.Tests
             Assert.Equal("2 ignored shows", ignored.Text.Trim());
             Assert.Equal(2, Field<TreeView>(results, "trvResults").Nodes.Count);
             results.Close();
+            // Shows that finish loading after the window closed are dropped.
+            Call(results, "DataBindThreaded");
+
+            // Test rules on an empty library: the results come before the window is shown.
+            Globals.Settings = new Settings { RecordPath = CommonTests.NewFolder() };
+            OptionsForm options = new OptionsForm();
+            options.Hydrate();
+            string counted = null;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                    {
+                        Label label = form is RuleSetTestResultsForm ? Field<Label>(form, "lblTotalIncluded") : null;
+                        if (label != null && !label.Text.Contains("calculating")) { counted = label.Text.Trim(); form.Close(); return; }
+                    }
+                };
+                timer.Start();
+                Call(options, "btnTestRules_Click", null, EventArgs.Empty);
+            }
+            Assert.Equal("0 included shows", counted);
         }
 
         [Fact]

@@ -167,6 +167,29 @@ namespace Lifextender.Tests
         }
 
         [Fact]
+        public void FileWatcherAnnouncesARecordingThatStopsWhileAnotherIsWritten()
+        {
+            Globals.Settings = NewLibrary();
+            List<string> stopped = new List<string>();
+            using (MediaCenterFileWatcher watcher = new MediaCenterFileWatcher())
+            {
+                watcher.RecordingStopped += (o, e) => { lock (stopped) stopped.Add(e.FullPath); };
+                watcher.EnableRaisingEvents = true;
+                string finished = RecordTV.Record(Globals.Settings.RecordPath, "Taxi", "Pilot", "Cab.", 3, "1P", DateTime.MinValue);
+                string other = Path.Combine(Globals.Settings.RecordPath, "Other.dvr-ms");
+                // The recorder still holds the finished recording for a while, and the other one
+                // goes on being written.
+                using (new FileStream(finished, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    for (int i = 0; i < 14; i++) { File.AppendAllText(other, "P"); Thread.Sleep(500); }
+                }
+                for (int i = 0; i < 30 && stopped.Count == 0; i++) { File.AppendAllText(other, "P"); Thread.Sleep(500); }
+
+                lock (stopped) { Assert.Equal(new[] { finished }, stopped); }
+            }
+        }
+
+        [Fact]
         public void LibraryScanRemovesPartialsAndDuplicatesAndBlacklistsAFailingFile()
         {
             Settings settings = NewLibrary();

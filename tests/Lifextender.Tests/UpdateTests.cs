@@ -65,6 +65,8 @@ namespace Lifextender.Tests
                 Assert.Equal(AutoUpdateStatus.NoNewVersion, response.UpdateStatus);
 
                 File.WriteAllText(Feed, "not a feed");
+                Assert.Equal(1, MessageBoxes.Dismiss(() => response = Utility.CheckForUpdateAndPromptUpdate(false)));
+                Assert.Equal("Lifextender - Update Check Failed", MessageBoxes.LastCaption);
                 Assert.Equal(AutoUpdateStatus.Error, Utility.CheckForUpdateAndPromptUpdate(true).UpdateStatus);
                 Assert.False(service.IsUpdateAvailable());
             });
