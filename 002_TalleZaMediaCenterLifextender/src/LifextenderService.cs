@@ -394,6 +394,8 @@ namespace TalleZa.MediaCenter.Lifextender {
             if (Globals.Settings.ScanType != AutoScanMode.FileWatcher) { return; }
 
             try {
+                // The record path may have changed in Options since the watcher was made.
+                fileWatcher.Path = Globals.Settings.RecordPath;
                 fileWatcher.EnableRaisingEvents = true;
             } catch (Exception ex) {
                 Functions.LogError("Beginning file-watcher", ex);

@@ -110,8 +110,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// </summary>
         public MediaCenterFileWatcher() {
             Changed += new FileSystemEventHandler(MediaCenterFileWatcher_Changed);
-            // The path is read once here, so a later change to RecordPath does not affect this
-            // watcher.
+            // BeginFileWatcher sets the path again, so a later change to RecordPath is followed.
             Path = Globals.Settings.RecordPath;
             // Watching only LastWrite means the timer is restarted only when file content is
             // written.
