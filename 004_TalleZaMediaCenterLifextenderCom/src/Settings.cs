@@ -332,8 +332,9 @@ namespace TalleZa.MediaCenter.Lifextender.Common
             {
                 TalleZa.Library.Xml.Serialize(this, path);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Functions.LogError(string.Format("Saving settings to {0}", path), ex);
             }
         }
 

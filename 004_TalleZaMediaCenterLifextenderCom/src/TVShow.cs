@@ -114,7 +114,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
 
         public string EpisodeDescriptionClean
         {
-            get { return episodeDescription.Replace(Constants.DescriptionAppendage, string.Empty).Trim(); }
+            get { return (episodeDescription ?? string.Empty).Replace(Constants.DescriptionAppendage, string.Empty).Trim(); }
         }
 
         public DateTime EndTime

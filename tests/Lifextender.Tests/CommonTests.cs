@@ -148,6 +148,9 @@ namespace Lifextender.Tests
             string broken = Path.Combine(dir, "broken.dvr-ms");
             File.WriteAllText(broken, "not a recording");
             Assert.True(new TVShow(broken).ErrorOnLoad);
+
+            TVShow missing = new TVShow(Path.Combine(dir, "missing.dvr-ms")) { SeriesTitle = "Taxi" };
+            Assert.Equal("Taxi", missing.ToString(true));
         }
 
         [Fact]
