@@ -24,6 +24,7 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
         private string _orbPath = null;
         private LifextenderHostedServiceClient _client = null;
         private ManualResetEvent _waitForExit = null;
+        private readonly object _heartbeatLock = new object();
 
         private TVShow _lastShow = null;
         private Settings _settings = null;
@@ -109,23 +110,33 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
 
         void HeartbeatCallback(object sender, ElapsedEventArgs e)
         {
-            if (_connectionEstablished)
+            // A tick that comes while the last one still pings or connects is skipped.
+            if (!Monitor.TryEnter(_heartbeatLock))
+                return;
+            try
             {
-                try
+                if (_connectionEstablished)
                 {
-                    _client.PingServer();
+                    try
+                    {
+                        _client.PingServer();
+                    }
+                    catch (Exception) // under Mono a dead connection fails with an IOException
+                    {
+                        _connectionEstablished = false;
+                        if (_settings.AlertNoServerConnection)
+                            ShowToast("Connection lost");
+                        ConnectWCFClient(true);
+                    }
                 }
-                catch (Exception) // under Mono a dead connection fails with an IOException
+                else
                 {
-                    _connectionEstablished = false;
-                    if (_settings.AlertNoServerConnection)
-                        ShowToast("Connection lost");
                     ConnectWCFClient(true);
                 }
             }
-            else
+            finally
             {
-                ConnectWCFClient(true);
+                Monitor.Exit(_heartbeatLock);
             }
         }
 
@@ -139,6 +150,9 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
                 EndpointIdentity identity = EndpointIdentity.CreateIdentity(claim);
                 EndpointAddress endPointAddress = new EndpointAddress(new Uri(Constants.ICPAddress), identity);
 
+                // The client of a lost or failed connection is released first.
+                if (_client != null)
+                    _client.Abort();
                 _client = new LifextenderHostedServiceClient(ctx, binding, endPointAddress);
                 _client.EstablishConnection();
                 _connectionEstablished = true;
@@ -274,6 +288,9 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
                     {
                         Functions.LogError("Notifying client disconnect", ex);
                     }
+                    // A broken connection is released here.
+                    if (_client != null)
+                        _client.Abort();
                 }
 
                 _waitForExit.Set();
@@ -302,8 +319,9 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
                     _host.MediaCenterEnvironment.PlayMedia(MediaType.Video, fileName, false);
                     _host.MediaCenterEnvironment.MediaExperience.GoToFullScreen(); // switch to full screen when it starts
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Functions.LogError("Playing uncommercialized show", ex);
                 }
             }
         }
@@ -314,7 +332,12 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
 
         public void NotifyNewVersion(string version, bool allowUpdate)
         {
-            string message = string.Format("An update for Lifextender is available but will require a restart. Would you like to update now?");
+            if (!allowUpdate)
+            {
+                ShowDialogOK(string.Format("A new version ({0}) of Lifextender is available but could not be installed via Auto Update.", version), 60);
+                return;
+            }
+            string message = string.Format("An update ({0}) for Lifextender is available but will require a restart. Would you like to update now?", version);
             ShowDialogYesNo(message, 60, new DialogClosedCallback(DoPerformUpdate));
         }
 
