@@ -5,8 +5,8 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         // Mono does not carry duplex channels over named pipes, so the service is offered over TCP
         // on the loopback address (for "localhost" Mono listens on every interface); its metadata
         // cannot share the service's port.
-        public const string ICPAddress = @"net.tcp://127.0.0.1:8732/LifextenderHostedService";
-        public const string ICPMexAddress = @"net.tcp://127.0.0.1:8733/LifextenderHostedService/mex";
+        public const string IPCAddress = @"net.tcp://127.0.0.1:8732/LifextenderHostedService";
+        public const string IPCMexAddress = @"net.tcp://127.0.0.1:8733/LifextenderHostedService/mex";
         public const string WorkingDirName = @"Lifextender Working Bin";
         public const string HelpUrl = @"http://www.help.example/documentation.aspx";
         public const string AnalyzingDirName = "Lifextender Analyzing Bin";

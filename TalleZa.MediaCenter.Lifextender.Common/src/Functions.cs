@@ -187,7 +187,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         /// <summary>
         /// Media Center keeps one key for each registered entry point, naming the add-in class.
         /// </summary>
-        public static bool IsMediaCenterAddInstalled()
+        public static bool IsMediaCenterAddInInstalled()
         {
             try
             {
@@ -211,7 +211,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
             return false;
         }
 
-        public static bool IsShowAnalyzerInstaller()
+        public static bool IsShowAnalyzerInstalled()
         {
             string path = GetShowAnalyzerPath();
             return !string.IsNullOrEmpty(path) && Directory.Exists(path);

@@ -281,11 +281,11 @@ namespace TalleZa.MediaCenter.Lifextender
                 // Deferred notice uses the shorter text and a 5-second timeout instead of 20.
                 FirstClientConnected += new EventHandler(delegate(object sender, EventArgs e)
                 {
-                    ClientCallDelegate cd = delegate(ILifextenderHostedServiceCallback cd2)
+                    ClientCallDelegate del = delegate(ILifextenderHostedServiceCallback cb)
                     {
-                        cd2.NotifyOKTimeout(string.Format("Lifextender has been upgraded to version {0}.", newVersion), 5);
+                        cb.NotifyOKTimeout(string.Format("Lifextender has been upgraded to version {0}.", newVersion), 5);
                     };
-                    IterateExecuteClients("NotifyVersionUpgrade", cd);
+                    IterateExecuteClients("NotifyVersionUpgrade", del);
                 });
             }
             else

@@ -62,7 +62,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// In seconds. When scanning on start, the interval scan first fires after 2 × 1000 ms. The
         /// handler spots that first firing by this exact interval.
         /// </summary>
-        private long heartbearTimerPreInterval = 2;
+        private long heartbeatTimerPreInterval = 2;
         private Process externalBusyProc;
         /// <summary>
         /// Counts host fault restarts and is never reset. Over the life of the process the host is
@@ -298,7 +298,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                 System.IdentityModel.Claims.Claim mySpn = System.IdentityModel.Claims.Claim.CreateSpnClaim("Lifextender.exe");
                 System.ServiceModel.EndpointIdentity servicePrincipalName = System.ServiceModel.EndpointIdentity.CreateIdentity(mySpn);
-                EndpointAddress serviceEndpoint = new EndpointAddress(new Uri(Constants.ICPAddress), servicePrincipalName);
+                EndpointAddress serviceEndpoint = new EndpointAddress(new Uri(Constants.IPCAddress), servicePrincipalName);
 
                 serviceClient = new Proxy.LifextenderHostedServiceClient(instanceContext, binding, serviceEndpoint);
 
@@ -505,7 +505,7 @@ namespace TalleZa.MediaCenter.Lifextender {
 
             try {
                 intervalScanTimer = new System.Timers.Timer();
-                intervalScanTimer.Interval = scanOnStart ? heartbearTimerPreInterval * 1000 : Globals.Settings.ScanIntervalSeconds * 1000;
+                intervalScanTimer.Interval = scanOnStart ? heartbeatTimerPreInterval * 1000 : Globals.Settings.ScanIntervalSeconds * 1000;
                 intervalScanTimer.Elapsed += new System.Timers.ElapsedEventHandler(intervalScanTimerElapsed);
 
                 intervalScanTimer.Enabled = true;
@@ -520,7 +520,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// overlapping firing is dropped.
         /// </summary>
         private void intervalScanTimerElapsed(object sender, System.Timers.ElapsedEventArgs e) {
-            if (intervalScanTimer.Interval == heartbearTimerPreInterval * 1000) {
+            if (intervalScanTimer.Interval == heartbeatTimerPreInterval * 1000) {
                 intervalScanTimer.Interval = Globals.Settings.ScanIntervalSeconds * 1000;
             }
 
@@ -601,7 +601,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 service.ClientConnected += new EventHandler(service_ClientConnected);
                 service.ClientDisconnected += new EventHandler(service_ClientDisconnected);
 
-                string relativeAddress = Constants.ICPAddress;
+                string relativeAddress = Constants.IPCAddress;
                 serviceHost = new ServiceHost(service);
                 serviceHost.Faulted += new EventHandler(serviceHost_Faulted);
 
@@ -610,7 +610,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 System.ServiceModel.Description.ServiceMetadataBehavior metadata = new System.ServiceModel.Description.ServiceMetadataBehavior();
                 serviceHost.Description.Behaviors.Add(metadata);
 
-                // add the pipe endpoint (TCP on this machine, see Constants.ICPAddress)
+                // add the pipe endpoint (TCP on this machine, see Constants.IPCAddress)
                 NetTcpBinding pipe = new NetTcpBinding(SecurityMode.None);
                 System.ServiceModel.Description.ServiceEndpoint endPoint = serviceHost.AddServiceEndpoint(typeof(ILifextenderHostedService), pipe, relativeAddress);
                 endPoint.ListenUriMode = System.ServiceModel.Description.ListenUriMode.Explicit;
@@ -618,7 +618,7 @@ namespace TalleZa.MediaCenter.Lifextender {
 
                 // add a mex endpoint so we can make use of WCF from any platform
                 System.ServiceModel.Channels.Binding mexPipeBinding = System.ServiceModel.Description.MetadataExchangeBindings.CreateMexTcpBinding();
-                serviceHost.AddServiceEndpoint(typeof(System.ServiceModel.Description.IMetadataExchange), mexPipeBinding, Constants.ICPMexAddress);
+                serviceHost.AddServiceEndpoint(typeof(System.ServiceModel.Description.IMetadataExchange), mexPipeBinding, Constants.IPCMexAddress);
 
                 serviceHost.Open();
             } catch (Exception ex) {
@@ -656,7 +656,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             // Under Mono, hiding and showing the icon (even on the UI thread) has the tray dock it
             // again, which the tray now and then loses; there the balloon closes by itself.
             if (Type.GetType("Mono.Runtime") != null) { return; }
-            ThreadStart doify = new ThreadStart(delegate() {
+            ThreadStart redraw = new ThreadStart(delegate() {
                 Thread.Sleep(5000);
                 if (notifyIcon != null) {
                     try {
@@ -669,8 +669,8 @@ namespace TalleZa.MediaCenter.Lifextender {
                 }
             });
             // The redraw runs 5 s later, after the balloon's 5 s timeout.
-            Thread animator = new Thread(doify);
-            animator.Start();
+            Thread redrawThread = new Thread(redraw);
+            redrawThread.Start();
         }
 
         protected void service_ClientDisconnected(object sender, EventArgs e) {
@@ -733,19 +733,19 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// </summary>
         private void KillExternalProcs() {
             try {
-                Process[] comskipProcess = Process.GetProcessesByName("comskip");
-                if (comskipProcess.Length > 0) {
-                    comskipProcess[0].Kill();
+                Process[] processes = Process.GetProcessesByName("comskip");
+                if (processes.Length > 0) {
+                    processes[0].Kill();
                 }
 
-                comskipProcess = Process.GetProcessesByName("ShowAnalyzer");
-                if (comskipProcess.Length > 0) {
-                    comskipProcess[0].Kill();
+                processes = Process.GetProcessesByName("ShowAnalyzer");
+                if (processes.Length > 0) {
+                    processes[0].Kill();
                 }
 
-                comskipProcess = Process.GetProcessesByName("dvrcut");
-                if (comskipProcess.Length > 0) {
-                    comskipProcess[0].Kill();
+                processes = Process.GetProcessesByName("dvrcut");
+                if (processes.Length > 0) {
+                    processes[0].Kill();
                 }
             }
             catch (Exception ex) {
@@ -773,7 +773,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             animationTimer.Interval = 100;
             // The icon is drawn on the UI thread; under Mono it must also be changed there.
             animationTimer.SynchronizingObject = progressForm;
-            animationTimer.Elapsed += new System.Timers.ElapsedEventHandler(animationintervalScanWaitableElapsed);
+            animationTimer.Elapsed += new System.Timers.ElapsedEventHandler(animationTimerElapsed);
 
             notifyIcon.Icon = Resources.tray_busy_01;
 
@@ -796,7 +796,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             notifyIcon.Icon = Resources.tray_default;
         }
 
-        private void animationintervalScanWaitableElapsed(object sender, System.Timers.ElapsedEventArgs e) {
+        private void animationTimerElapsed(object sender, System.Timers.ElapsedEventArgs e) {
             try {
                 // Zero-padded frame keys run from tray_busy_01 to tray_busy_18. Example: 7 gives
                 // tray_busy_07 and 12 gives tray_busy_12. At 100 ms a frame, one cycle takes 1.8
@@ -1043,7 +1043,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                         // unCommercialize completion, then raise the event...
                         if (result == TVShowProcessingResult.Successful || result == TVShowProcessingResult.TooShort) {
                             cleanedShowCount++;
-                            if (Globals.Settings.AlertAfterUnCommercialize && Functions.IsMediaCenterAddInstalled()) {
+                            if (Globals.Settings.AlertAfterUnCommercialize && Functions.IsMediaCenterAddInInstalled()) {
                                 service.NotifyTVShowUnCommercializeComplete(show);
                             }
                         }
@@ -1439,7 +1439,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             EndScheduleScanHeartbeat();
             EndFileWatcher();
 
-            bool hadAutoScan = Globals.Settings.ScanType == AutoScanMode.Interval;
+            bool hadIntervalScan = Globals.Settings.ScanType == AutoScanMode.Interval;
             bool hadScheduledScan = Globals.Settings.ScanType == AutoScanMode.Scheduled;
             bool hadFileSystemMonitor = Globals.Settings.ScanType == AutoScanMode.FileWatcher;
 
@@ -1466,7 +1466,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                     }
                 }
 
-                if (hadAutoScan) {
+                if (hadIntervalScan) {
                     if (Globals.Settings.ScanType == AutoScanMode.Interval) {
                         BeginIntervalScanHeartbeat(false);
                     } else {
@@ -1487,7 +1487,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                     EndFileWatcher();
                 }
             } else {
-                if (hadAutoScan) { BeginIntervalScanHeartbeat(false); }
+                if (hadIntervalScan) { BeginIntervalScanHeartbeat(false); }
                 if (hadScheduledScan) { BeginScheduledScanHeartbeat(); }
                 if (hadFileSystemMonitor) { BeginFileWatcher(); }
             }
@@ -1499,7 +1499,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         private void KickoffUpdateCheckTimer() {
             updateCheckTimer = new System.Timers.Timer();
             updateCheckTimer.Interval = updateCheckTimerPreInterval;
-            updateCheckTimer.Elapsed += new System.Timers.ElapsedEventHandler(updateCheckIntervalScanWaitableElapsed);
+            updateCheckTimer.Elapsed += new System.Timers.ElapsedEventHandler(updateCheckTimerElapsed);
             updateCheckTimer.Start();
         }
 
@@ -1508,7 +1508,7 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// block restarts it, except when the notice is waiting for the first add-in client. In
         /// that case the FirstClientConnected handler restarts it.
         /// </summary>
-        private void updateCheckIntervalScanWaitableElapsed(object sender, System.Timers.ElapsedEventArgs e) {
+        private void updateCheckTimerElapsed(object sender, System.Timers.ElapsedEventArgs e) {
             // While a scan runs, the check is skipped and the timer keeps its interval. At
             // start-up, that means another try 20 s later.
             if (Globals.InProcess) { return; }
@@ -1524,7 +1524,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                 // updates are turned off.
                 if (!Globals.Settings.CheckForUpdatesDaily) { return; }
 
-                if (Globals.Settings.DivertUpdateNotificationToAddIn && Functions.IsMediaCenterAddInstalled()) {
+                if (Globals.Settings.DivertUpdateNotificationToAddIn && Functions.IsMediaCenterAddInInstalled()) {
                     TalleZa.AutoUpdate.AutoUpdateManager aum = null;
                     string downloadUrl = null;
                     TalleZa.AutoUpdate.TalleZa.Net.AutoUpdateResponse response = Utility.CheckForUpdate(out aum, out downloadUrl);
@@ -1578,7 +1578,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             string message = string.Format("Lifextender has been upgraded from v{0} to v{1}", Globals.Settings.LastNotifiedVersion, version);
             ShowBalloonTooltip("Lifextender has been upgraded", message);
 
-            if (Functions.IsMediaCenterAddInstalled()) {
+            if (Functions.IsMediaCenterAddInInstalled()) {
                 service.NotifyVersionUpgrade(version);
             }
 

@@ -164,16 +164,16 @@ namespace TalleZa.MediaCenter.Lifextender {
                     continue;
                 }
 
-                TVShow Scanner = new TVShow(fe.FullPath);
-                if (Scanner.ErrorOnLoad) continue;
+                TVShow show = new TVShow(fe.FullPath);
+                if (show.ErrorOnLoad) continue;
 
                 // If EndTime is 20:00:00, a check at 20:01:30 gives 90 seconds and the file is
                 // announced. At 20:03:00 it gives 180 and the file is not.
-                TimeSpan tsDown = DateTime.Now.Subtract(Scanner.EndTime);
+                TimeSpan tsDown = DateTime.Now.Subtract(show.EndTime);
 
                 // Abs lets an end time up to 120 seconds before or after now pass.
-                double TotalMinutesDown = Math.Abs(tsDown.TotalSeconds);
-                if (TotalMinutesDown > 120) continue;
+                double secondsDown = Math.Abs(tsDown.TotalSeconds);
+                if (secondsDown > 120) continue;
 
                 // This runs on a thread-pool thread, so handlers that touch Windows Forms controls
                 // must marshal to the UI thread.

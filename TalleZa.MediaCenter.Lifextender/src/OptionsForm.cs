@@ -17,7 +17,7 @@ namespace TalleZa.MediaCenter.Lifextender
         /// added do not reach EvaluateRuleCount; Hydrate runs it once at the end instead.
         /// </summary>
         private bool hydrating;
-        private string syncByttonOldText;
+        private string syncButtonOldText;
         private Color disabledColor = SystemColors.ControlDark;
         /// <summary>
         /// Starts at -1 so the first SelectedIndex assignment in Hydrate always differs and
@@ -339,7 +339,7 @@ namespace TalleZa.MediaCenter.Lifextender
 
         private void UpdateDetectionModeDropDown()
         {
-            if (!Functions.IsShowAnalyzerInstaller())
+            if (!Functions.IsShowAnalyzerInstalled())
             {
                 // Index 1 is the ShowAnalyzer entry; only its text changes, so SelectedIndex and
                 // the enum mapping stay intact.
@@ -393,7 +393,7 @@ namespace TalleZa.MediaCenter.Lifextender
         }
         private void AlterAddInInstallState()
         {
-            var installed = Functions.IsMediaCenterAddInstalled();
+            var installed = Functions.IsMediaCenterAddInInstalled();
 
             this.grpAddInOptions.Enabled = installed;
             this.btnInstallAddIn.Text = string.Format("{0} Media Center Add-in", installed ? "Uninstall" : "Install");
@@ -482,7 +482,7 @@ namespace TalleZa.MediaCenter.Lifextender
             if (!comskip)
             {
                 this.UpdateDetectionModeDropDown();
-                if (!Functions.IsShowAnalyzerInstaller())
+                if (!Functions.IsShowAnalyzerInstalled())
                 {
                     string notice = "This option is only available when ShowAnalyzer is installed.\n\nShowAnalyzer is a separate download/install and costs $20 - however a 2-week trial is available.\n\nWould you like additional information on ShowAnalyzer?\n\n(Mention Lifextender in the comments upon check-out and 10% will be donated to Lifextender development)";
                     DialogResult result = MessageBox.Show(notice, "ShowAnalyzer Not Found", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
@@ -853,7 +853,7 @@ namespace TalleZa.MediaCenter.Lifextender
 
         private void btnSyncMediaCenterCache_Click(object sender, EventArgs e)
         {
-            this.syncByttonOldText = this.btnSyncMediaCenterCache.Text;
+            this.syncButtonOldText = this.btnSyncMediaCenterCache.Text;
             this.btnSyncMediaCenterCache.Text = "Syncing...";
             // The whole form stays disabled until SyncMetadataThreaded re-enables it on the UI
             // thread.
@@ -870,7 +870,7 @@ namespace TalleZa.MediaCenter.Lifextender
             Utility.EnsureMediaCenterMetadataSynced(this.btnSyncMediaCenterCache.ForeColor == SystemColors.Highlight);
             this.Invoke(new MethodInvoker(delegate()
             {
-                this.btnSyncMediaCenterCache.Text = this.syncByttonOldText;
+                this.btnSyncMediaCenterCache.Text = this.syncButtonOldText;
                 this.Enabled = true;
                 TalleZa.Library.Windows.Forms.SetForegroundWindow(this.Handle);
 

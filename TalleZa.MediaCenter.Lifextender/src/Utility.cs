@@ -133,7 +133,7 @@ namespace TalleZa.MediaCenter.Lifextender
 
 					// With the add-in installed, the yes link also warns that Media Center
 					// instances need a restart.
-					if (Functions.IsMediaCenterAddInstalled())
+					if (Functions.IsMediaCenterAddInInstalled())
 					{
 						cmdYes.Text = "All instances of Media Center, including those hosted by extenders, will need to be restarted before the Add-in portion is updated.";
 					}

@@ -76,7 +76,7 @@ namespace Lifextender.Tests
                 typeof(LifextenderService).GetMethod("BeginWCFServiceHosting", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, null);
                 LifextenderHostedService service = (LifextenderHostedService)typeof(LifextenderService).GetField("service", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lifextender);
                 Callback callback = new Callback();
-                LifextenderHostedServiceClient client = new LifextenderHostedServiceClient(new InstanceContext(callback), new NetTcpBinding(SecurityMode.None), new EndpointAddress(Constants.ICPAddress));
+                LifextenderHostedServiceClient client = new LifextenderHostedServiceClient(new InstanceContext(callback), new NetTcpBinding(SecurityMode.None), new EndpointAddress(Constants.IPCAddress));
                 try
                 {
                     client.EstablishConnection();
@@ -149,15 +149,15 @@ namespace Lifextender.Tests
         [Fact]
         public void AddInInstallsAndUninstalls()
         {
-            bool wasInstalled = Functions.IsMediaCenterAddInstalled();
+            bool wasInstalled = Functions.IsMediaCenterAddInInstalled();
             try
             {
                 Assert.True(Utility.InstallMediaCenterAddIn(true));
-                Assert.True(Functions.IsMediaCenterAddInstalled());
+                Assert.True(Functions.IsMediaCenterAddInInstalled());
                 Assert.True(File.Exists(Path.Combine(System.EnterpriseServices.Internal.Publish.CacheDirectory, "Lifextender.AddIn.Background.dll")));
 
                 Assert.True(Utility.UninstallMediaCenterAddIn(true));
-                Assert.False(Functions.IsMediaCenterAddInstalled());
+                Assert.False(Functions.IsMediaCenterAddInInstalled());
                 Assert.False(File.Exists(Path.Combine(System.EnterpriseServices.Internal.Publish.CacheDirectory, "Lifextender.AddIn.Background.dll")));
             }
             finally

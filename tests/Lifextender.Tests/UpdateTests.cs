@@ -75,7 +75,7 @@ namespace Lifextender.Tests
         [Fact]
         public void DailyCheckAndUpgradeNoticeGoToTheAddIn()
         {
-            bool wasInstalled = Functions.IsMediaCenterAddInstalled();
+            bool wasInstalled = Functions.IsMediaCenterAddInInstalled();
             Utility.InstallMediaCenterAddIn(true);
             try
             {
@@ -83,7 +83,7 @@ namespace Lifextender.Tests
                 {
                     WriteFeed("99.0.0.0");
                     typeof(LifextenderService).GetMethod("KickoffUpdateCheckTimer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, null);
-                    typeof(LifextenderService).GetMethod("updateCheckIntervalScanWaitableElapsed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, new object[] { null, null });
+                    typeof(LifextenderService).GetMethod("updateCheckTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, new object[] { null, null });
                     typeof(LifextenderService).GetMethod("NotifyOfSuccessfulUpgrade", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lifextender, null);
                     MediaCenterTests.WaitFor(() => callback.Received.Count == 2);
 

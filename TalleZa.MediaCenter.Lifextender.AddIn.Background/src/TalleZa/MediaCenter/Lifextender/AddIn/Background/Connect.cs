@@ -55,7 +55,7 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
                         if (!string.IsNullOrEmpty(installDirectory))
                             _orbPath = Path.Combine(installDirectory, "blue_orb.png");
 
-                        if (Functions.IsMediaCenterAddInstalled())
+                        if (Functions.IsMediaCenterAddInInstalled())
                             ConnectWCFClient(false);
 
                         _heartbeatTimer = new Timer() { Interval = _heartbeatInterval };
@@ -148,7 +148,7 @@ namespace TalleZa.MediaCenter.Lifextender.AddIn.Background
                 NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                 Claim claim = Claim.CreateSpnClaim("Lifextender.exe");
                 EndpointIdentity identity = EndpointIdentity.CreateIdentity(claim);
-                EndpointAddress endPointAddress = new EndpointAddress(new Uri(Constants.ICPAddress), identity);
+                EndpointAddress endPointAddress = new EndpointAddress(new Uri(Constants.IPCAddress), identity);
 
                 // The client of a lost or failed connection is released first.
                 if (_client != null)
