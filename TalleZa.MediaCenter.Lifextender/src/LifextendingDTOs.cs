@@ -120,7 +120,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             timer.Elapsed += new System.Timers.ElapsedEventHandler(timer_Elapsed);
 
             // A recording counts as finished only after 5000 ms with no write to it.
-            timer.Interval = 5000;
+            timer.Interval = patienceThreshold;
         }
 
         /// <summary>

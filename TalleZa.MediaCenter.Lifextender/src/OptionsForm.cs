@@ -413,8 +413,8 @@ namespace TalleZa.MediaCenter.Lifextender
                 return false;
             }
 
-            // Index 2 is "move", the only option that needs a target folder.
-            if (this.ddlTrashOption.SelectedIndex == 2)
+            // "move" is the only option that needs a target folder.
+            if ((DiscardOptionType)this.ddlTrashOption.SelectedIndex == DiscardOptionType.Move)
             {
                 if (this.lnkMoveOriginalPath.Tag == null || !Directory.Exists(this.lnkMoveOriginalPath.Tag.ToString())) 
                 {
@@ -509,7 +509,7 @@ namespace TalleZa.MediaCenter.Lifextender
 
         private void ddlTrashOption_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.lnkMoveOriginalPath.Visible = (ddlTrashOption.SelectedIndex == 2);
+            this.lnkMoveOriginalPath.Visible = ((DiscardOptionType)ddlTrashOption.SelectedIndex == DiscardOptionType.Move);
         }
 
         private void lnkMoveOriginalPath_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -562,7 +562,7 @@ namespace TalleZa.MediaCenter.Lifextender
                     return;
                 }
 
-                this.txtWorkingDirectory.Text = Path.Combine(this.folderBrowserDialog1.SelectedPath, "Lifextender Working Bin");
+                this.txtWorkingDirectory.Text = Path.Combine(this.folderBrowserDialog1.SelectedPath, Constants.WorkingDirName);
             }
         }
 
@@ -606,7 +606,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 // TV" gives "D:\Lifextender Working Bin".
                 if (this.txtWorkingDirectory.Text == string.Empty)
                 {
-                    var workingPath = Path.Combine(Path.GetDirectoryName(txtRecordPath.Text), "Lifextender Working Bin");
+                    var workingPath = Path.Combine(Path.GetDirectoryName(txtRecordPath.Text), Constants.WorkingDirName);
                     this.txtWorkingDirectory.Text = workingPath;
                 }
             }

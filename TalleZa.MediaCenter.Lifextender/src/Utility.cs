@@ -533,11 +533,11 @@ namespace TalleZa.MediaCenter.Lifextender
                                 if (recordingScheduleItem != null)
                                 {
                                     bool updated = false;
-                                    // " No Commercials.".Trim() yields "No Commercials.", so the
+                                    // The appendage is trimmed to "No Commercials.", so the
                                     // suffix test needs no leading space. A description such as
                                     // "Cooking show. No Commercials." is left alone unless
                                     // forceUpdate is set.
-                                    if (forceUpdate || !recordingScheduleItem.Description.EndsWith(" No Commercials.".Trim()))
+                                    if (forceUpdate || !recordingScheduleItem.Description.EndsWith(Constants.DescriptionAppendage.Trim()))
                                     {
                                         updated = true;
                                     }
