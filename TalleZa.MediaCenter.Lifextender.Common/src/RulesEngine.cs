@@ -84,8 +84,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         private static bool CompareStringRule(Rule r, TVShow show)
         {         
             bool ret = false;
-            Type type = typeof(TVShow);
-            PropertyInfo pi = type.GetProperty(r.Category.PropertyName.ToString());
+            PropertyInfo pi = typeof(TVShow).GetProperty(r.Category.PropertyName);
             object val = pi.GetValue(show, null);
             if (val == null) { return false; }
             string showVal = val.ToString().ToLower();
@@ -111,8 +110,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         private static bool CompareIntegerRule(Rule r, TVShow show)
         {
             bool ret = false;
-            Type type = typeof(TVShow);
-            PropertyInfo pi = type.GetProperty(r.Category.PropertyName.ToString());
+            PropertyInfo pi = typeof(TVShow).GetProperty(r.Category.PropertyName);
             object val = pi.GetValue(show, null);
             if (val == null) { return false; }
             int showVal = (int)val;

@@ -315,8 +315,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         {
             get
             {
-                string ret = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TalleZa\\Lifextender\\TemporaryFiles");
-                return ret;
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "TalleZa\\Lifextender\\TemporaryFiles");
             }
         }
 
@@ -343,8 +342,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
             string path = Settings.GetSavePath();
             if (!File.Exists(path)) { return new Settings(); }
 
-            Settings ret = TalleZa.Library.Xml.Deserialize<Settings>(path);
-            return ret;
+            return TalleZa.Library.Xml.Deserialize<Settings>(path);
         }
     }
 }

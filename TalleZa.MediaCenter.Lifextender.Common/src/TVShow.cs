@@ -79,8 +79,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         {
             get
             {
-                int ret = (int)Math.Round(CommercialLength.TotalMinutes, 0);
-                return ret;
+                return (int)Math.Round(CommercialLength.TotalMinutes, 0);
             }
         }
 
@@ -172,12 +171,10 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         {
             get
             {
-                string ret = string.Format(
+                return string.Format(
                     "{0} at {1}", 
                     startTime.ToString("ddd, MMM %d, yyyy"), 
                     startTime.ToString("%h:mm tt").ToLower());
-
-                return ret;
             }
         }
 
@@ -218,8 +215,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
         {
             get
             {
-                string ret = Path.Combine(Settings.TemporaryPath, Path.GetFileNameWithoutExtension(FileName) + ".jpg");
-                return ret;
+                return Path.Combine(Settings.TemporaryPath, Path.GetFileNameWithoutExtension(FileName) + ".jpg");
             }
         }
 
@@ -276,8 +272,7 @@ namespace TalleZa.MediaCenter.Lifextender.Common
                         UnCommercialized = MetaDataTags.GetBool("UnCommercialized", attributes);
                         if (UnCommercialized)
                         {
-                            TimeSpan cLength = MetaDataTags.GetTimeSpan("CommercialLength", attributes);
-                            CommercialLength = cLength;
+                            CommercialLength = MetaDataTags.GetTimeSpan("CommercialLength", attributes);
                         }
                     }
                     catch (System.Exception ex)

@@ -264,8 +264,7 @@ namespace TalleZa.MediaCenter.Lifextender {
 
                         Functions.LogEvent(log.ToString());
                     } else {
-                        string msg = "Lifextender is already running.";
-                        MessageBox.Show(msg, "Lifextender", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show("Lifextender is already running.", "Lifextender", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     Application.Exit();
                     return;
@@ -601,7 +600,6 @@ namespace TalleZa.MediaCenter.Lifextender {
                 service.ClientConnected += new EventHandler(service_ClientConnected);
                 service.ClientDisconnected += new EventHandler(service_ClientDisconnected);
 
-                string relativeAddress = Constants.IPCAddress;
                 serviceHost = new ServiceHost(service);
                 serviceHost.Faulted += new EventHandler(serviceHost_Faulted);
 
@@ -612,7 +610,7 @@ namespace TalleZa.MediaCenter.Lifextender {
 
                 // add the pipe endpoint (TCP on this machine, see Constants.IPCAddress)
                 NetTcpBinding pipe = new NetTcpBinding(SecurityMode.None);
-                System.ServiceModel.Description.ServiceEndpoint endPoint = serviceHost.AddServiceEndpoint(typeof(ILifextenderHostedService), pipe, relativeAddress);
+                System.ServiceModel.Description.ServiceEndpoint endPoint = serviceHost.AddServiceEndpoint(typeof(ILifextenderHostedService), pipe, Constants.IPCAddress);
                 endPoint.ListenUriMode = System.ServiceModel.Description.ListenUriMode.Explicit;
                 endPoint.Name = "ServiceEndpoint";
 
@@ -840,7 +838,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             }
 
             WaitableTimer.AllowSleep();
-            Functions.LogEvent(string.Format("End library scan"));
+            Functions.LogEvent("End library scan");
         }
 
         /// <summary>
@@ -1058,7 +1056,7 @@ namespace TalleZa.MediaCenter.Lifextender {
                     } catch (System.UnauthorizedAccessException ex) {
                         string msg = string.Format("Lifextender was unable to create the working directory [{0}]. Please ensure you have read & write permissions.", Globals.Settings.FullWorkingPath);
                         Functions.NotifyError(msg);
-                        Functions.LogEvent(ex.Message.ToString(), EventLogEntryType.Error);
+                        Functions.LogEvent(ex.Message, EventLogEntryType.Error);
                         errored = true;
                         break;
                     } catch (SpaceUnavailableException ex) {
@@ -1138,7 +1136,7 @@ namespace TalleZa.MediaCenter.Lifextender {
             } catch (Exception ex) {
                 Functions.LogAlert("Cancelling commercial thread outer", ex);
             } finally {
-                Functions.LogEvent(string.Format("Library scan cancelled"));
+                Functions.LogEvent("Library scan cancelled");
                 EndScan();
             }
         }

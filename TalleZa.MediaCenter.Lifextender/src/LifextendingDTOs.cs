@@ -219,10 +219,10 @@ namespace TalleZa.MediaCenter.Lifextender {
         public void NotifyNewVersion(string version, bool allowUpdate) {
         }
 
-        #endregion
-    
         public void ServerDisconnect() {
-    }
+        }
+
+        #endregion
     }
 
     /// <summary>

@@ -401,8 +401,7 @@ namespace TalleZa.MediaCenter.Lifextender
             // is null and clicks are ignored.
             this.btnInstallAddIn.Tag = installed;
 
-            Font f = new Font(SystemFonts.IconTitleFont, installed ? FontStyle.Regular : FontStyle.Bold);
-            this.btnInstallAddIn.Font = f;
+            this.btnInstallAddIn.Font = new Font(SystemFonts.IconTitleFont, installed ? FontStyle.Regular : FontStyle.Bold);
         }
 
         private bool ValidateForm()
@@ -606,8 +605,7 @@ namespace TalleZa.MediaCenter.Lifextender
                 // TV" gives "D:\Lifextender Working Bin".
                 if (this.txtWorkingDirectory.Text == string.Empty)
                 {
-                    var workingPath = Path.Combine(Path.GetDirectoryName(txtRecordPath.Text), Constants.WorkingDirName);
-                    this.txtWorkingDirectory.Text = workingPath;
+                    this.txtWorkingDirectory.Text = Path.Combine(Path.GetDirectoryName(txtRecordPath.Text), Constants.WorkingDirName);
                 }
             }
         }
@@ -727,8 +725,7 @@ namespace TalleZa.MediaCenter.Lifextender
             rf.DataBindOptions();
             if (rf.ShowDialog() == DialogResult.OK)
             {
-                Rule r = rf.Rule;
-                this.lstRuleSet.Items.Add(this.RuleToListViewItem(r));
+                this.lstRuleSet.Items.Add(this.RuleToListViewItem(rf.Rule));
             }
             this.EvaluateRuleCount();
         }
@@ -765,8 +762,7 @@ namespace TalleZa.MediaCenter.Lifextender
             btnTestRules.Enabled = false;
 
             RuleSetTestResultsForm results = new RuleSetTestResultsForm();
-            TalleZa.MediaCenter.Lifextender.Common.RuleSet rs = this.DehydrateRuleSet();
-            results.RuleSet = rs;
+            results.RuleSet = this.DehydrateRuleSet();
             results.ShowDialog();
 
             btnTestRules.Text = oldButtonLabel;

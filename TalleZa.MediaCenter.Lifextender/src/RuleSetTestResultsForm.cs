@@ -231,7 +231,7 @@ namespace TalleZa.MediaCenter.Lifextender {
 
                 ClearInfoBox();
 
-                lblTitle.Text = string.Format("{0}", node.Text, node.Nodes.Count);
+                lblTitle.Text = node.Text;
                 lblMetaStats.Text = string.Format("{0} included episode{1}\n{2} ignored episode{3}\n{4} total episodes",
                     include, (include == 1 ? "": "s"),
                     ignore, (ignore == 1 ? "" : "s"),

@@ -140,10 +140,7 @@ namespace TalleZa.MediaCenter.Lifextender
 
 		            bool yesClicked = false;
 		            // The click is recorded in a flag and read after Show returns.
-		            GenDel yesHandler = delegate(object sn, EventArgs ee) { yesClicked = true; };
-		            // Invoke is converted as a method group to the Click event's handler type;
-		            // GenDel has the same shape as EventHandler.
-		            cmdYes.Click += yesHandler.Invoke;
+		            cmdYes.Click += delegate { yesClicked = true; };
 
 	                TaskDialogResult result = td.Show();
 					Globals.LifextenderService.ToggleEnableMenuItems(true);
@@ -423,9 +420,7 @@ namespace TalleZa.MediaCenter.Lifextender
                         recDispatcher.GetRecordingML(out myObject, true);
                         if (myObject != null)
                         {
-                            IRecordingML recordingML;
-
-                            recordingML = (IRecordingML)myObject;
+                            IRecordingML recordingML = (IRecordingML)myObject;
 
                             if (recordingML != null)
                             {
@@ -791,7 +786,5 @@ namespace TalleZa.MediaCenter.Lifextender
             }
         }
         #endregion
-
-        private delegate void GenDel(object o, EventArgs e);
     }
 }
