@@ -1241,9 +1241,6 @@ namespace TalleZa.MediaCenter.Lifextender {
                         removeList.Add(show);
                         try {
                             if (File.Exists(show.FileName)) {
-                                FileInfo fileInfo = new FileInfo(show.FileName);
-                                DateTime lwt = fileInfo.LastWriteTime;
-
                                 // undo what we might have done to the file to make this one remain
                                 Utility.DiscardOriginalFile(show.FileName, show);
 
@@ -1388,7 +1385,6 @@ namespace TalleZa.MediaCenter.Lifextender {
                                     Utility.DiscardOriginalFile(show.FileName, show);
 
                                     removedSomething = true;
-                                    FileInfo fileInfo = new FileInfo(show.FileName);
                                     sb.AppendLine(string.Format("{0} at {1} minutes recorded on {2}", show.ToString(), show.DurationMinutes, show.StartTimeString));
                                 }
                             } catch (FatalProcessingException ex) {
