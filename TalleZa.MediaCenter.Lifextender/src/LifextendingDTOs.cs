@@ -110,8 +110,8 @@ namespace TalleZa.MediaCenter.Lifextender {
         /// </summary>
         public MediaCenterFileWatcher() {
             Changed += new FileSystemEventHandler(MediaCenterFileWatcher_Changed);
-            // BeginFileWatcher sets the path again, so a later change to RecordPath is followed.
-            Path = Globals.Settings.RecordPath;
+            // BeginFileWatcher sets the path, so a record path that is missing at start or
+            // changed in Options is followed.
             // Watching only LastWrite means the timer is restarted only when file content is
             // written.
             NotifyFilter = NotifyFilters.LastWrite;

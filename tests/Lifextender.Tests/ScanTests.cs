@@ -38,6 +38,16 @@ namespace Lifextender.Tests
             return new TVShowProcessor { ProgressForm = new ProgressForm() };
         }
 
+        private static void WaitForScan(LifextenderService service)
+        {
+            Thread worker = (Thread)typeof(LifextenderService).GetField("workerThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            while (worker.IsAlive)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
         private static void AddAttribute(string file, string name, object value)
         {
             Hashtable attributes = new Hashtable();
@@ -169,14 +179,21 @@ namespace Lifextender.Tests
         [Fact]
         public void FileWatcherAnnouncesARecordingThatStopsWhileAnotherIsWritten()
         {
-            Globals.Settings = NewLibrary();
+            Settings settings = NewLibrary();
+            string record = settings.RecordPath;
+            // The record folder is missing when the service is made, and given in Options later.
+            settings.RecordPath = Path.Combine(settings.WorkingPath, "missing");
+            settings.ScanType = AutoScanMode.FileWatcher;
             List<string> stopped = new List<string>();
-            using (MediaCenterFileWatcher watcher = new MediaCenterFileWatcher())
+            using (new SettingsFile(settings))
             {
+                LifextenderService service = new LifextenderService();
+                Globals.Settings.RecordPath = record;
+                typeof(LifextenderService).GetMethod("BeginFileWatcher", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
+                MediaCenterFileWatcher watcher = (MediaCenterFileWatcher)typeof(LifextenderService).GetField("fileWatcher", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
                 watcher.RecordingStopped += (o, e) => { lock (stopped) stopped.Add(e.FullPath); };
-                watcher.EnableRaisingEvents = true;
-                string finished = RecordTV.Record(Globals.Settings.RecordPath, "Taxi", "Pilot", "Cab.", 3, "1P", DateTime.MinValue);
-                string other = Path.Combine(Globals.Settings.RecordPath, "Other.dvr-ms");
+                string finished = RecordTV.Record(record, "Taxi", "Pilot", "Cab.", 3, "1P", DateTime.MinValue);
+                string other = Path.Combine(record, "Other.dvr-ms");
                 // The recorder still holds the finished recording for a while, and the other one
                 // goes on being written.
                 using (new FileStream(finished, FileMode.Open, FileAccess.Read, FileShare.None))
@@ -186,6 +203,8 @@ namespace Lifextender.Tests
                 for (int i = 0; i < 30 && stopped.Count == 0; i++) { File.AppendAllText(other, "P"); Thread.Sleep(500); }
 
                 lock (stopped) { Assert.Equal(new[] { finished }, stopped); }
+                // The announcement started a scan.
+                WaitForScan(service);
             }
         }
 
@@ -209,12 +228,7 @@ namespace Lifextender.Tests
                 LifextenderService service = new LifextenderService();
                 typeof(LifextenderService).GetMethod("ScanFiles", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(List<TVShow>), typeof(AutoScanMode) }, null)
                     .Invoke(service, new object[] { null, AutoScanMode.Manual });
-                Thread worker = (Thread)typeof(LifextenderService).GetField("workerThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
-                while (worker.IsAlive)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
+                WaitForScan(service);
 
                 Assert.False(File.Exists(partial));
                 Assert.False(File.Exists(shortCopy));
